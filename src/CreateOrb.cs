@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CreateOrb : MonoBehaviour {
+
+	public GameObject Orb;
+	
+	// Use this for initialization
+
+	void Start () {
+	
+		GameObject clone;
+		// Creates one Orb copy each time this component starts, and the clone is not tracked
+		// afterwards.
+		clone = Instantiate(Orb) as GameObject;
+		
+	}
+	
+}

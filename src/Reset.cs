@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Reset : MonoBehaviour {
+
+    public Reset() {
+    }
+
+    private void OnGUI() {
+        GUILayout.BeginHorizontal();
+        if (GUILayout.Button("Reset")) {
+            // Wipes every saved preference, including sound, tutorial and progress flags.
+            PlayerPrefs.DeleteAll();
+        }
+        GUILayout.EndHorizontal();
+    }
+
+}

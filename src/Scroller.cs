@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Scroller : MonoBehaviour {
+
+	public Vector2 scrollSpeed;
+    public Scroller() {
+    }
+
+    // Update is called once per frame
+    void Update () {
+		// Accessing renderer.material makes a per-object copy of the material.
+		renderer.material.mainTextureOffset += scrollSpeed * Time.deltaTime;
+	}
+}

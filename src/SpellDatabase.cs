@@ -1,0 +1,128 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System;
+
+public class SpellDatabase : MonoBehaviour {
+    public static SpellDatabase instance;
+    string localizationCode = "en";
+    TextAsset spellData;
+    static Dictionary<string, int> nb;
+
+    public List<SpellData> fireSpells = new List<SpellData>();
+    public List<SpellData> iceSpells = new List<SpellData>();
+    public List<SpellData> lightningSpells = new List<SpellData>();
+    public List<SpellData> poisonSpells = new List<SpellData>();
+
+    /// <summary>
+    /// Before Start runs, instance is null and the lists are empty.
+    /// </summary>
+    void Start() {
+        instance = this;
+        Initialize();
+    }
+
+    public SpellData GetData(string name, int rank, PlayerProjectile.SpellElement element, bool dontShowError = false) {
+        // Rank 0 means no spell and returns null without logging.
+        if (rank == 0) {
+            return null;
+        }
+
+        List<SpellData> spells = new List<SpellData>();
+        switch (element) {
+            case PlayerProjectile.SpellElement.Fire: spells = fireSpells; break;
+            case PlayerProjectile.SpellElement.Ice: spells = iceSpells; break;
+            case PlayerProjectile.SpellElement.Lightning: spells = lightningSpells; break;
+            case PlayerProjectile.SpellElement.Poison: spells = poisonSpells; break;
+        }
+        
+        foreach (SpellData spell in spells) {
+            // Names match case-sensitively; with duplicate name and rank rows, the first wins.
+            if (!spell.SpellName.Equals(name)) {
+                continue;
+            }
+            if (spell.SpellRank == rank) {
+                return spell;
+            }
+        }
+        if (!dontShowError) {
+            Debug.LogError("SpellDataBase::Error::No spell entry found for " + name + ". Make sure Data is properly added to the SpellData.txt file.");
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Appends without clearing the lists, so a second call duplicates every row.
+    /// </summary>
+    public void Initialize() {
+        // A missing resource leaves spellData null, and the read below throws into the catch.
+        spellData = Resources.Load("SpellData_" + localizationCode) as TextAsset;
+        try {
+            string line;
+            StringReader strData = new StringReader(spellData.text);
+            // Skips the header line.
+            strData.ReadLine();
+
+            while ((line = strData.ReadLine()) != null) {
+                // Plain comma split, so fields cannot hold commas. Columns: name, rank, cost,
+                // damage, unlock level, unlock rank, gems, element, effect value, effect text,
+                // duration, recast delay.
+                string[] data = line.Split(',');
+
+                // Unrecognized element text falls back to Fire.
+                PlayerProjectile.SpellElement element = PlayerProjectile.SpellElement.Fire;
+                switch (data[7]) {
+                    case "Fire":        element = PlayerProjectile.SpellElement.Fire; break;
+                    case "Ice":         element = PlayerProjectile.SpellElement.Ice; break;
+                    case "Lightning":   element = PlayerProjectile.SpellElement.Lightning; break;
+                    case "Poison":      element = PlayerProjectile.SpellElement.Poison; break;
+                }
+
+                string name = data[0];
+                int rank = int.Parse(data[1]);
+                int cost = int.Parse(data[2]);
+                int baseDamage = int.Parse(data[3]);
+                int unlockLevel = int.Parse(data[4]);
+                int unlockRank = int.Parse(data[5]);
+                int gemReq = int.Parse(data[6]);
+
+                int specialEffectValue = int.Parse(data[8]);
+
+                string SpecialEffectString = data[9];
+                // Invariant culture makes "0.5" parse the same under any locale.
+                float specialEffectDuration = float.Parse(data[10], CultureInfo.InvariantCulture);
+                float recastDelay = float.Parse(data[11], CultureInfo.InvariantCulture);
+
+                SpellData spellData = new SpellData(name, rank, cost, baseDamage, unlockLevel, unlockRank, gemReq, element, specialEffectValue, SpecialEffectString, specialEffectDuration, recastDelay);
+
+                switch (spellData.Element) {
+                    case PlayerProjectile.SpellElement.Fire: fireSpells.Add(spellData); break;
+                    case PlayerProjectile.SpellElement.Ice: iceSpells.Add(spellData); break;
+                    case PlayerProjectile.SpellElement.Lightning: lightningSpells.Add(spellData); break;
+                    case PlayerProjectile.SpellElement.Poison: poisonSpells.Add(spellData); break;
+                }
+            }
+        }
+        catch (Exception e) {
+            // A bad row ends loading; earlier rows stay, later rows are lost.
+            Debug.LogError(e.Message);
+        }
+    }
+
+    public int GetUnlockLevel(string spellName) {
+        List<SpellData> spells = new List<SpellData>();
+        spells.AddRange(fireSpells);
+        spells.AddRange(iceSpells);
+        spells.AddRange(lightningSpells);
+        spells.AddRange(poisonSpells);
+        foreach (SpellData spell in spells) {
+            if (spell.SpellName.Equals(spellName)) {
+                // Returns the UnlockRank of the first row with this name, searching fire, ice,
+                // lightning, then poison; -1 if none matches.
+                return spell.UnlockRank;
+            }
+        }
+        return -1;
+    }
+}
