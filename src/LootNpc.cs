@@ -58,6 +58,7 @@ public class LootNpc : MonoBehaviour {
             // Throws if no object named LootNpcZone is in the scene.
             tr_spawnArea = GameObject.Find("LootNpcZone").transform;
         }
+        InvokeRepeating("Update_", 0.03f, 0.03f);
     }
 
     public void SetUnitFrame() {

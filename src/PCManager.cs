@@ -140,7 +140,7 @@ public class PCManager : MonoBehaviour
         if (fireModifier > fireCap)
         {
             float extra = fireModifier - fireCap;
-            dmg -= extra;
+            fDmg -= extra;
             fireModifier = fireCap;
         }
         //ice
@@ -148,7 +148,7 @@ public class PCManager : MonoBehaviour
         if (iceModifier > iceCap)
         {
             float extra = iceModifier - iceCap;
-            dmg -= extra;
+            iDmg -= extra;
             iceModifier = iceCap;
         }
         //lightning
@@ -156,7 +156,7 @@ public class PCManager : MonoBehaviour
         if (lightningModifier > lightningCap)
         {
             float extra = lightningModifier - lightningCap;
-            dmg -= extra;
+            lDmg -= extra;
             lightningModifier = lightningCap;
         }
         //poison
@@ -164,7 +164,7 @@ public class PCManager : MonoBehaviour
         if (poisonModifier > poisonCap)
         {
             float extra = poisonModifier - poisonCap;
-            dmg -= extra;
+            pDmg -= extra;
             poisonModifier = poisonCap;
         }
         //spell cost
@@ -172,7 +172,7 @@ public class PCManager : MonoBehaviour
         if (manaCostReductionModifier > manaReduxCap)
         {
             float extra = manaCostReductionModifier - manaReduxCap;
-            dmg -= extra;
+            mpC -= extra;
             manaCostReductionModifier = manaReduxCap;
         }
         //mana
@@ -184,7 +184,7 @@ public class PCManager : MonoBehaviour
         if (slowEffectModifier > slowCap)
         {
             float extra = slowEffectModifier - slowCap;
-            dmg -= extra;
+            slw -= extra;
             slowEffectModifier = slowCap;
         }
         
@@ -591,13 +591,13 @@ public class PCManager : MonoBehaviour
             }
             else if(spellIndex == -2)
             {
-                activeSlot.prefabSpell = null;
+                activeSlot2.prefabSpell = null;
             }
         }
         else if(slotIndex == 2)
         {
             //same, but in the opposite way
-            if(spellIndex >= 1)
+            if(spellIndex >= 0)
             {
                 if(activeSlot.prefabSpell == magicManager.spells[spellIndex])
                 {
@@ -611,7 +611,7 @@ public class PCManager : MonoBehaviour
             }
             else if(spellIndex == -2)
             {
-                activeSlot.prefabSpell = null;
+                activeSlot3.prefabSpell = null;
             }
         }
         else

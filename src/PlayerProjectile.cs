@@ -248,7 +248,8 @@ public class PlayerProjectile : MonoBehaviour
 		Fire = 0,
 		Ice = 1,
 		Lightning = 2,
-		Poison = 3
+		Poison = 3,
+		None = 4
 
     }
 
