@@ -418,7 +418,7 @@ namespace UnityEngine {
 			GameObject go_copy;
 			try {
 				go_copy = CloneTree(go_src, d_map);
-				foreach (KeyValuePair<object, object> kv in d_map) {
+				foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(d_map)) {
 					if (kv.Key is Component && !(kv.Key is Transform)) {
 						CopyFields(kv.Key, kv.Value, kv.Key.GetType(), d_map);
 					}
