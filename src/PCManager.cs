@@ -247,7 +247,7 @@ public class PCManager : MonoBehaviour
         vitalityModifier = _vitality;
         powerModifier = _power;
 
-        health = maxHealth;
+        health = MaxHealth();
         // levels must hold an entry for every reachable level. LevelUp stops at 40, so that means
         // at least 40 entries.
         requiredXP = levels[level - 1];
@@ -959,6 +959,7 @@ public class PCManager : MonoBehaviour
                             aoeRangeModifier,
                             residualSlowDurationModifier,
                             Power * 0.05f + (damageModifier / 100));
+                        firedProjectile.GetComponent<PlayerProjectile>().UpdateChargeIntervals((projectile == chargedSpell) ? currentChargeIntervals : 0);
                     }
                     mana -= manaCost;
                     _lastRechargeTime = Time.time;
@@ -1017,6 +1018,7 @@ public class PCManager : MonoBehaviour
                                 aoeRangeModifier,
                                 residualSlowDurationModifier,
                                 Power * 0.05f + (damageModifier / 100));
+                            firedProjectile.GetComponent<PlayerProjectile>().UpdateChargeIntervals((projectile == chargedSpell) ? currentChargeIntervals : 0);
                         }
 
                         mana -= manaCost;
@@ -1073,6 +1075,7 @@ public class PCManager : MonoBehaviour
                             aoeRangeModifier,
                             residualSlowDurationModifier,
                             Power * 0.05f + (damageModifier / 100));
+                        firedProjectile.GetComponent<PlayerProjectile>().UpdateChargeIntervals((projectile == chargedSpell) ? currentChargeIntervals : 0);
                     }
                     mana -= manaCost;
                     _lastRechargeTime = Time.time;

@@ -217,7 +217,8 @@ public class PlayerProjectile : MonoBehaviour
 
 	/// <summary>
 	/// Each charge adds aoeRangePerSecond to the residual zone's squared range and
-	/// damageMultiplierPerSecond to hit damage. Cleared on Start and after every trigger contact.
+	/// damageMultiplierPerSecond to hit damage. Set by PCManager when fired; cleared after every
+	/// trigger contact.
 	/// </summary>
 	private int chargeIntervals = 0;
 	
@@ -283,7 +284,6 @@ public class PlayerProjectile : MonoBehaviour
     void Start() 
 	{
 		_cooldownTime = cooldownTime; // creation cooldown time
-        ResetCharge();
     }
 
 	/// <summary>
