@@ -493,6 +493,9 @@ public class BattleScene {
 	GameObject MakeEnemy(string s_name, float f_health, int i_minSpeed, int i_maxSpeed, int i_xp) {
 		GameObject go = new GameObject(s_name);
 		go.tag = "Enemy";
+		// Trigger contacts need a Rigidbody on one side: the enemies carry it, so spells and zones
+		// only meet through them.
+		go.AddComponent<Rigidbody>();
 		go.AddComponent<BoxCollider>().size = new Vector3(1.2f, 1.2f, 1.2f);
 		GameObject go_sprite = Child("sprite", go.transform, Vector3.zero);
 		go_sprite.AddComponent<tk2dSprite>();

@@ -537,7 +537,8 @@ namespace UnityEngine {
 			for (int i = 0; i < l_cols.Count; i++) {
 				for (int j = i + 1; j < l_cols.Count; j++) {
 					Collider a = l_cols[i], b = l_cols[j];
-					if (!(a.isTrigger || b.isTrigger) || a.go == b.go || !a.IsAlive() || !b.IsAlive() || !a.bounds.Overlaps(b.bounds)) {
+					bool b_body = a.go.GetComponent<Rigidbody>() != null || b.go.GetComponent<Rigidbody>() != null;
+					if (!(a.isTrigger || b.isTrigger) || !b_body || a.go == b.go || !a.IsAlive() || !b.IsAlive() || !a.bounds.Overlaps(b.bounds)) {
 						continue;
 					}
 					long l_key = (long)ColliderId(a) << 32 | (uint)ColliderId(b);

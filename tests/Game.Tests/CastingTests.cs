@@ -87,12 +87,6 @@ public class CastingTests : GameTest {
 		PCManager pc = s.player;
 		pc.manaRechargeAmount = 0;
 		s.magicManager.AssignSpellToSlot(0, "FireBall");
-		// Any trigger contact spends the charge, and the host reports contacts with the scene's
-		// static boxes too: the spell's first contact is to be the goblin.
-		pc.GetComponent<BoxCollider>().enabled = false;
-		s.fireZone.GetComponent<BoxCollider>().enabled = false;
-		s.gameManager.playFieldExtents.enabled = false;
-		s.lootNpcZone.enabled = false;
 		NpcStats npc = Goblin();
 		Host.SetPointer(s.camera.WorldToScreenPoint(npc.transform.position));
 		Host.SetMouseButton(true);
