@@ -101,9 +101,12 @@ public class EquipmentObject : MonoBehaviour {
 		
 		looted = true;
 		
-		// The backpack slot is stored under the bare id string; a missing key reads as 0.
-		int slot = PlayerPrefs.GetInt( equipmentId.ToString() );
-		EquipmentManager.equipManager.backpack.StoreLootInBag( this, slot);
+		// The backpack slot is stored under the bare id string. An equipped item has none: it takes
+		// an open slot, not slot 0 of another item, until CheckEquipped moves it.
+		if( PlayerPrefs.HasKey( equipmentId.ToString()))
+			EquipmentManager.equipManager.backpack.StoreLootInBag( this, PlayerPrefs.GetInt( equipmentId.ToString()));
+		else
+			EquipmentManager.equipManager.backpack.StoreLootInBag( this);
 		
 		// This must run after StoreLootInBag, because EquipGear removes the item from its backpack
 		// slot again.
