@@ -356,15 +356,16 @@ public class BattleScene {
 		equipmentManager.offhandSlot = UiBox("Attachment_OffHand", tr_body, new Vector3(2, 0, -2)).transform;
 		UiBox("Anvil", tr, new Vector3(0, 0, -6));
 
-		equipmentManager.chestSprites = new string[] { "Gear_Chest" };
-		equipmentManager.helmSprites = new string[] { "Gear_Helm" };
-		equipmentManager.shoulderSprites = new string[] { "Gear_Shoulders" };
-		equipmentManager.bracerSprites = new string[] { "Gear_Bracers" };
-		equipmentManager.ringSprites = new string[] { "Gear_Ring" };
-		equipmentManager.trinketSprites = new string[] { "Gear_Trinket" };
-		equipmentManager.weaponSprites = new string[] { "Gear_Weapon" };
-		equipmentManager.bootSprites = new string[] { "Gear_Boots" };
-		equipmentManager.offhandSprites = new string[] { "Gear_Offhand" };
+		// Sprite names without "_": the saved gear data is split on it.
+		equipmentManager.chestSprites = new string[] { "GearChest" };
+		equipmentManager.helmSprites = new string[] { "GearHelm" };
+		equipmentManager.shoulderSprites = new string[] { "GearShoulders" };
+		equipmentManager.bracerSprites = new string[] { "GearBracers" };
+		equipmentManager.ringSprites = new string[] { "GearRing" };
+		equipmentManager.trinketSprites = new string[] { "GearTrinket" };
+		equipmentManager.weaponSprites = new string[] { "GearWeapon" };
+		equipmentManager.bootSprites = new string[] { "GearBoots" };
+		equipmentManager.offhandSprites = new string[] { "GearOffhand" };
 
 		// One allowance table for every slot: the budget of stat points per gear level (1-20) and
 		// rarity (Common to Legendary).

@@ -43,7 +43,8 @@ namespace UnityEngine {
 		/// <summary>Raised by Reset, so stand-ins with static state can clear it.</summary>
 		public static event Action OnReset;
 
-		public static void Reset() {
+		/// <summary>Ends the scene; keepPlayerPrefs keeps the saved game, as a scene change does.</summary>
+		public static void Reset(bool keepPlayerPrefs = false) {
 			foreach (GameObject go in new List<GameObject>(l_objects)) {
 				if ((object)go.transform.parentTr == null) {
 					DestroyNow(go);
@@ -60,7 +61,9 @@ namespace UnityEngine {
 			i_suspend = 0;
 			Time.Reset();
 			Input.Reset();
-			PlayerPrefs.DeleteAll();
+			if (!keepPlayerPrefs) {
+				PlayerPrefs.DeleteAll();
+			}
 			Reported.Clear();
 			Errors.Clear();
 			LevelRequested = null;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,11 +13,6 @@ static class Gear {
 	public static BattleScene Scene(int i_seed, int i_min = 1, int i_max = 2, System.Action<BattleScene> setup = null) {
 		Random.seed = i_seed;
 		BattleScene s = BattleScene.Build(delegate(BattleScene sc) {
-			// The save format splits on '_', so the scene's "Gear_*" sprite names cannot load back.
-			EquipmentManager em = sc.equipmentManager;
-			em.chestSprites = new string[] { "GearChest" }; em.helmSprites = new string[] { "GearHelm" }; em.shoulderSprites = new string[] { "GearShoulders" };
-			em.bracerSprites = new string[] { "GearBracers" }; em.ringSprites = new string[] { "GearRing" }; em.trinketSprites = new string[] { "GearTrinket" };
-			em.weaponSprites = new string[] { "GearWeapon" }; em.bootSprites = new string[] { "GearBoots" }; em.offhandSprites = new string[] { "GearOffhand" };
 			if (setup != null) setup(sc);
 			return new WaveManager.Wave[] { BattleScene.MakeWave(i_min, i_max) };
 		});
@@ -284,10 +278,7 @@ public class GearTests : GameTest {
 	}
 	// A new scene start: the scene ends, the saved game stays.
 	static BattleScene Restart(int i_seed) {
-		FieldInfo f = typeof(PlayerPrefs).GetField("d_prefs", BindingFlags.NonPublic | BindingFlags.Static);
-		Dictionary<string, object> d_saved = new Dictionary<string, object>((Dictionary<string, object>)f.GetValue(null));
-		Host.Reset();
-		foreach (KeyValuePair<string, object> kv in d_saved) ((Dictionary<string, object>)f.GetValue(null))[kv.Key] = kv.Value;
+		Host.Reset(true);
 		return Gear.Scene(i_seed);
 	}
 
