@@ -449,6 +449,8 @@ public class UIManager : MonoBehaviour
 	{
 		ShowStats(false);
 		ShowBook(false);
+		statsActive = false;
+		bookActive = false;
 		GameManager.GetInstance().paused = false;
 		pauseBoxCollider.enabled = true;
 	}
