@@ -177,13 +177,16 @@ public class UiTests : GameTest {
 			Assert.Equal(a_texts[i], a_labels[i].text);
 		}
 		Assert.Equal(0.4f, sw.xpBar.value, 4);
+		Assert.Equal(0.4f, s.xpBar.experienceBar.value, 4);
 		Assert.True(sw.statUp.active && s.uiManager.statsGlow.active && s.uiManager.skillsGlow.active);
 		Assert.Equal("You have 3 Repairs remaining", s.uiManager.repairCount.text);
 
 		s.player.IncreasePower();
 		s.player.health = 65;
 		s.arcaneDustManager.AddArcane(5);
+		s.waveManager.Kill();
 		Host.Step(f_frame);
+		Assert.Equal(1f / 3f, s.waveStatusBar.waveProgressBar.value);
 		Assert.Equal("3", sw.powerLabel.text);
 		Assert.Equal("45", sw.arcaneDustAmount.text);
 		Assert.Equal("45", sm.arcaneDustAmount.text);
