@@ -453,6 +453,11 @@ public class BattleScene {
 		player.iceBoostFX = Fx("IceBoostFX", go.transform);
 		player.lightningBoostFX = Fx("LightningBoostFX", go.transform);
 		player.poisonBoostFX = Fx("PoisonBoostFX", go.transform);
+		// The boosts' looping sounds: ending a boost returns its sound to the pool.
+		player.fireBoostFxSound = AudioClip.Create("FireBoostSound", 44100, 1, 44100, false);
+		player.iceBoostFxSound = AudioClip.Create("IceBoostSound", 44100, 1, 44100, false);
+		player.lightningBoostFxSound = AudioClip.Create("LightningBoostSound", 44100, 1, 44100, false);
+		player.poisonBoostFxSound = AudioClip.Create("PoisonBoostSound", 44100, 1, 44100, false);
 	}
 
 	void MakeEnemies() {

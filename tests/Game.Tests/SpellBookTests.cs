@@ -338,8 +338,6 @@ public class SpellBookTests : GameTest {
 		UtilitySpell u = s.utilitySpell;
 		typeof(UtilitySpell).GetField(s_element + "Boost").SetValue(u, new float[] { 15, 20, 25, 30, 35 });
 		typeof(UtilitySpell).GetField(s_element + "BoostDuration").SetValue(u, new float[] { 3, 4, 5, 6, 7 });
-		// Looping sounds for the boost effects, as the scene holds them.
-		typeof(PCManager).GetField(s_element + "BoostFxSound").SetValue(s.player, AudioClip.Create("Boost", 44100, 1, 44100, false));
 		FieldInfo fi_mod = typeof(PCManager).GetField(s_element + "Modifier");
 		ParticleSystem fx = (ParticleSystem)typeof(PCManager).GetField(s_element + "BoostFX").GetValue(s.player);
 		ParticleSystem uiFx = (ParticleSystem)typeof(UIManager).GetField(s_element + "BoostUiFx").GetValue(s.uiManager);
