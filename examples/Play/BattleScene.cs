@@ -8,8 +8,9 @@ using UnityEngine;
 ///
 /// Layout, seen from the camera above (x to the right, z up the screen, everything on y = 0):
 /// the mage's wall on the left (x = -14), the fire zone where ranged enemies stop (x = -4), the
-/// loot NPC zone (x = 4) and the enemy spawn zone on the right (x = 15). The HUD and the backpack
-/// sit far above the field (y = 100) so their colliders never touch it.
+/// loot NPC zone (x = 4) and the enemy spawn zone on the right (x = 15). The HUD sits far above the
+/// field (y = 100) so its colliders never touch it; the backpack higher still (y = 200), upright in
+/// the z = 0 plane before its own GUI camera.
 ///
 /// Use: Host.Reset(); set PlayerPrefs for a saved game if wanted (e.g. "spellSlot2" with the
 /// spell's "&lt;name&gt;Level"); BattleScene scene = BattleScene.Build(); then Host.Step(1f / 30f) frames.
@@ -330,14 +331,15 @@ public class BattleScene {
 	}
 
 	void MakeEquipment() {
-		equipmentManager = Child("EquipmentManager", tr_ui, new Vector3(0, 0, -30)).AddComponent<EquipmentManager>();
+		// The backpack's GUI lies in the z = 0 plane, seen by its own camera along z, as the dragged
+		// icon expects; it stands high above the field and the HUD.
+		equipmentManager = Child("EquipmentManager", tr_ui, new Vector3(0, 100, 0)).AddComponent<EquipmentManager>();
 		Transform tr = equipmentManager.transform;
 		equipmentManager.inventoryFullLabel = Popup(Label("InventoryFull", tr).gameObject);
 
 		backpack = Child("Backpack", tr, Vector3.zero).AddComponent<BackpackManager>();
 		equipmentManager.backpack = backpack;
 		GameObject go_guiCam = Child("GUI Camera", tr, new Vector3(0, 10, 0));
-		go_guiCam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		backpack.guiCam = go_guiCam.AddComponent<Camera>();
 		backpack.slots = new BackpackManager.BackpackSlot[12];
 		for (int i = 0; i < backpack.slots.Length; i++) {
@@ -412,6 +414,9 @@ public class BattleScene {
 		tooltip.tween = Popup(tooltip.gearName.gameObject);
 		tooltip.statText = new UILabel[] { Label("Stat1", tooltip.transform), Label("Stat2", tooltip.transform), Label("Stat3", tooltip.transform), Label("Stat4", tooltip.transform) };
 		equipmentManager.tooltip = tooltip;
+		// Laid out flat, then stood up into the z = 0 plane.
+		tr.rotation = Quaternion.Euler(-90, 0, 0);
+		go_guiCam.transform.rotation = Quaternion.identity;
 	}
 
 	static GearStat Stat(GearStat.StatType type, string s_prefix, string s_output) {

@@ -171,7 +171,9 @@ public class GearTests : GameTest {
 		Gear.Run(0.3f);
 		Host.SetPointer(v_start + new Vector3(-100, 0, 0));
 		Host.Step(Gear.F);
-		Assert.Equal(s.backpack.guiCam.ScreenToWorldPoint(v_start + new Vector3(-100, 0, 0)).x, a.transform.position.x, 3);
+		Vector3 v_pointer = s.backpack.guiCam.ScreenToWorldPoint(v_start + new Vector3(-100, 0, 0));
+		Assert.Equal(v_pointer.x, a.transform.position.x, 3);
+		Assert.Equal(v_pointer.y, a.transform.position.y, 3);
 		Assert.False(a.collider.enabled);
 		Assert.Equal(1f, tr_att.GetComponent<UISprite>().alpha);
 		Assert.Equal(0.2f, Attachment((EquipmentManager.EquipmentSlots)(((int)type + 1) % 9)).GetComponent<UISprite>().alpha);
