@@ -120,19 +120,19 @@ namespace UnityEngine {
 			foreach (Component c in l_live) {
 				if (!c.started && IsLive(c)) {
 					c.started = true;
-					Call(c, "Start", null, false);
+					Call(c, "Start", null);
 				}
 			}
 			foreach (Component c in LiveComponents()) {
 				if (c.started && IsLive(c)) {
-					Call(c, "Update", null, false);
+					Call(c, "Update", null);
 				}
 			}
 			RunRoutines();
 			RunInvokes();
 			foreach (Component c in LiveComponents()) {
 				if (IsLive(c)) {
-					Call(c, "OnGUI", null, false);
+					Call(c, "OnGUI", null);
 				}
 			}
 			l_buttons.Clear();
@@ -219,17 +219,17 @@ namespace UnityEngine {
 				}
 				if (!c.awoken && c.go.activeInHierarchy) {
 					c.awoken = true;
-					Call(c, "Awake", null, false);
+					Call(c, "Awake", null);
 				}
 				bool b_now = IsLive(c);
 				if (a_before[i] && !b_now) {
-					Call(c, "OnDisable", null, false);
+					Call(c, "OnDisable", null);
 					if (!c.go.activeInHierarchy) {
 						l_routines.RemoveAll(r => r.mb == c);
 					}
 				}
 				else if (!a_before[i] && b_now) {
-					Call(c, "OnEnable", null, false);
+					Call(c, "OnEnable", null);
 				}
 			}
 		}
@@ -253,7 +253,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Calls a method by name; a returned IEnumerator runs as a coroutine. Exceptions are logged.</summary>
-		internal static object Call(Component c, string s_name, object value, bool b_needMethod) {
+		internal static object Call(Component c, string s_name, object value) {
 			MethodInfo m = FindMethod(c.GetType(), s_name);
 			if (m == null) {
 				return null;
@@ -282,7 +282,7 @@ namespace UnityEngine {
 			foreach (Component c in l_comps) {
 				if (c.IsAlive() && !c.go.prefab && FindMethod(c.GetType(), s_name) != null) {
 					b_found = true;
-					Call(c, s_name, value, true);
+					Call(c, s_name, value);
 				}
 			}
 			return b_found;
@@ -372,7 +372,7 @@ namespace UnityEngine {
 				else {
 					l_invokes.Remove(p);
 				}
-				Call(p.mb, p.s_method, null, true);
+				Call(p.mb, p.s_method, null);
 			}
 		}
 
@@ -390,12 +390,12 @@ namespace UnityEngine {
 			List<Component> l_comps = go != null ? Subtree(go) : new List<Component> { (Component)obj };
 			foreach (Component c in l_comps) {
 				if (IsLive(c)) {
-					Call(c, "OnDisable", null, false);
+					Call(c, "OnDisable", null);
 				}
 			}
 			foreach (Component c in l_comps) {
 				if (c.awoken && !c.go.prefab) {
-					Call(c, "OnDestroy", null, false);
+					Call(c, "OnDestroy", null);
 				}
 				c.destroyed = true;
 			}

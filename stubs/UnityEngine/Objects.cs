@@ -108,7 +108,7 @@ namespace UnityEngine {
 		public void StartCoroutine(IEnumerator routine) { Host.StartRoutine(this, routine); }
 
 		public void StartCoroutine(string methodName) {
-			IEnumerator routine = Host.Call(this, methodName, null, false) as IEnumerator;
+			IEnumerator routine = Host.Call(this, methodName, null) as IEnumerator;
 			if (routine == null) {
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			}
