@@ -47,7 +47,8 @@ public class BattleMusic : MonoBehaviour {
     }
 
 	private void Update () {
-	    if (GameManager.GetInstance ().paused) {
+	    // The game-over screen pauses too; the player's death fades the music out below instead.
+	    if (GameManager.GetInstance ().paused && PCManager.GetInstance().isAlive()) {
 	        SetPause(true);
 	    }
 	    // A non-looping source that has stopped means the intro finished; switching to the loop
@@ -143,8 +144,8 @@ public class BattleMusic : MonoBehaviour {
         // Starting at zero lets the fade-in ramp up; waitingToFade holds it back until a CutMusic
         // fade-out reaches 0.01.
         audio.volume = 0;       //Quick down here
-        //Set fade in to true and waitingToFade to true to ensure that we wait until the last fade out is done
+        //Set fade in to true, and waitingToFade while a fade out runs, to ensure that we wait until it is done
         fadeIn = true;
-        waitingToFade = true;
+        waitingToFade = fade;
     }
 }

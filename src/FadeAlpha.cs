@@ -8,9 +8,20 @@ public class FadeAlpha : MonoBehaviour
 
 	private void BeginFade()
 	{
+		_beginFade = true;
 	}
 
 		void Update()
 	{
+		if (_beginFade)
+		{
+			Color color = renderer.material.color;
+			color.a = Mathf.Max(0, color.a - Time.deltaTime / fadeTime);
+			renderer.material.color = color;
+			if (color.a <= 0)
+			{
+				_beginFade = false;
+			}
+		}
 	}
 }

@@ -1,11 +1,25 @@
 // Stand-in for NGUI's inventory example classes (UIItemSlot, UIItemStorage, InvEquipment,
-// InvDatabase, InvBaseItem, InvGameItem): items kept per equipment slot and per storage index.
+// InvDatabase, InvBaseItem, InvGameItem): items kept per equipment slot and per storage index; a slot
+// shows its item's name and a click swaps it with the item carried by the pointer.
 using UnityEngine;
 using System.Collections.Generic;
 
 public abstract class UIItemSlot : MonoBehaviour {
+	/// <summary>
+	/// The item picked up by the pointer, null when it carries none.
+	/// </summary>
+	public static InvGameItem draggedItem;
+	public UILabel label;
+
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
+
+	protected void Update() {
+		InvGameItem item = observedItem;
+		if (label != null) label.text = (item != null) ? item.baseItem.name : "";
+	}
+
+	protected void OnClick() { draggedItem = Replace(draggedItem); }
 }
 
 public class InvBaseItem {
@@ -20,6 +34,7 @@ public class InvBaseItem {
 		Trinket,
 	}
 
+	public string name;
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
@@ -71,9 +86,11 @@ public class InvEquipment : MonoBehaviour {
 	Dictionary<InvBaseItem.Slot, InvGameItem> m_items = new Dictionary<InvBaseItem.Slot, InvGameItem>();
 
 	/// <summary>
-	/// Puts item (or nothing, for null) in slot and gives back what was there.
+	/// Puts item (or nothing, for null) in slot and gives back what was there; an item made for
+	/// another slot is given back.
 	/// </summary>
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item) {
+		if (item != null && item.baseItem.slot != slot) return item;
 		InvGameItem prev = GetItem(slot);
 		if (item == null) m_items.Remove(slot);
 		else m_items[slot] = item;

@@ -33,6 +33,8 @@ namespace UnityEngine {
 			set { d_offsets["_MainTex"] = value; }
 		}
 
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
 		public void SetColor(string propertyName, Color color) { d_colors[propertyName] = color; }
 		public Color GetColor(string propertyName) { Color c; return d_colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { d_offsets[propertyName] = offset; }
@@ -59,7 +61,13 @@ namespace UnityEngine {
 			set { mat_shared = value; b_own = value != null; }
 		}
 
-		public Material[] materials { get { return new Material[] { material }; } }
+		Material[] a_materials;
+
+		// Set materials become the renderer's own copies; unset, the one material.
+		public Material[] materials {
+			get { return a_materials ?? new Material[] { material }; }
+			set { a_materials = System.Array.ConvertAll(value, m => new Material(m)); material = a_materials[0]; }
+		}
 
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
@@ -120,19 +128,20 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Plays nothing; isPlaying stays true for the clip's length unless it loops.</summary>
+	/// <summary>Plays nothing; isPlaying stays true for the clip's length unless it loops; volume is kept within 0 to 1.</summary>
 	public sealed class AudioSource : Behaviour {
 		AudioClip ac_clip;
 		bool b_playing;
 		float f_started;
 		float f_playedBefore;
 		public bool loop;
-		public float volume = 1;
+		float f_volume = 1;
 		public float pitch = 1;
 		public float minDistance = 1;
 		public float maxDistance = 500;
 
 		public AudioClip clip { get { return ac_clip; } set { ac_clip = value; } }
+		public float volume { get { return f_volume; } set { f_volume = Mathf.Clamp01(value); } }
 
 		public bool isPlaying {
 			get {
