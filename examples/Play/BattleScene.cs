@@ -108,12 +108,7 @@ public class BattleScene {
 	}
 
 	void Make(Func<BattleScene, WaveManager.Wave[]> makeWaves, float timeBetweenWaves, int mapId, string unlockKey) {
-		GameObject go_cam = new GameObject("Main Camera");
-		go_cam.tag = "MainCamera";
-		go_cam.transform.position = new Vector3(0, 20, 0);
-		go_cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-		camera = go_cam.AddComponent<Camera>();
-		camera.orthographicSize = 13;
+		camera = MainCamera();
 
 		GameObject go_gm = new GameObject("GameManager");
 		gameManager = go_gm.AddComponent<GameManager>();
@@ -531,7 +526,18 @@ public class BattleScene {
 		return Prefab(go);
 	}
 
-	static GameObject Prefab(GameObject go) {
+	/// <summary>The main camera, above the field looking down on it.</summary>
+	public static Camera MainCamera() {
+		GameObject go_cam = new GameObject("Main Camera");
+		go_cam.tag = "MainCamera";
+		go_cam.transform.position = new Vector3(0, 20, 0);
+		go_cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		Camera cam = go_cam.AddComponent<Camera>();
+		cam.orthographicSize = 13;
+		return cam;
+	}
+
+	public static GameObject Prefab(GameObject go) {
 		Host.MakePrefab(go);
 		return go;
 	}

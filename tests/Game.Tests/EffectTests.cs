@@ -13,9 +13,7 @@ public class EffectTests : BattleTest {
 	}
 
 	static GameObject Prefab(string s_name) {
-		GameObject go = new GameObject(s_name);
-		Host.MakePrefab(go);
-		return go;
+		return BattleScene.Prefab(new GameObject(s_name));
 	}
 
 	[Fact]
@@ -204,11 +202,7 @@ public class EffectTests : BattleTest {
 		UltimateDraw draw = null;
 		Camera cam = null;
 		Host.Build(delegate {
-			GameObject go_cam = new GameObject("Main Camera");
-			go_cam.tag = "MainCamera";
-			go_cam.transform.position = new Vector3(0, 20, 0);
-			go_cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-			cam = go_cam.AddComponent<Camera>();
+			cam = BattleScene.MainCamera();
 			new GameObject("UltimateSpellManager").AddComponent<UltimateSpellManager>();
 			draw = new GameObject("UltimateDraw").AddComponent<UltimateDraw>();
 			draw.line = draw.gameObject.AddComponent<LineRenderer>();

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,11 +12,6 @@ public class SoundTests : BattleTest {
 			sm.preInitCount = i_count;
 		});
 		return sm;
-	}
-
-	static List<GameObject> Pool() {
-		FieldInfo fi = typeof(SoundManager).GetField("soundPool", BindingFlags.NonPublic | BindingFlags.Instance);
-		return (List<GameObject>)fi.GetValue(SoundManager.GetInstance());
 	}
 
 	[Fact]

@@ -61,10 +61,15 @@ public abstract class BattleTest : GameTest, IDisposable {
 		Host.Step(1f / 30f);
 	}
 
+	/// <summary>The SoundManager's pooled sound sources.</summary>
+	protected static List<GameObject> Pool() {
+		FieldInfo fi = typeof(SoundManager).GetField("soundPool", BindingFlags.NonPublic | BindingFlags.Instance);
+		return (List<GameObject>)fi.GetValue(SoundManager.GetInstance());
+	}
+
 	/// <summary>True while a pooled sound source plays clip.</summary>
 	protected static bool Playing(AudioClip clip) {
-		FieldInfo fi = typeof(SoundManager).GetField("soundPool", BindingFlags.NonPublic | BindingFlags.Instance);
-		foreach (GameObject go in (List<GameObject>)fi.GetValue(SoundManager.GetInstance())) {
+		foreach (GameObject go in Pool()) {
 			if (go.active && go.GetComponent<AudioSource>().clip == clip) {
 				return true;
 			}
