@@ -88,10 +88,8 @@ public class RangedNPC : MonoBehaviour
 		Vector3 targetPostion = new Vector3(target.transform.position.x, pos.y, target.transform.position.z);
 		Vector3 d = targetPostion-pos;
 		dir.transform.rotation = Quaternion.LookRotation(d);
-		// Writes to the prefab's component before spawning, so every later spawn of this prefab
-		// inherits this modifier.
-		projectileObj.GetComponent<NPC_projectile>().waveDamageModifier = waveDamageModifier;
-		PoolManager.Spawn (projectileObj, pos, dir.transform.rotation, 0);
+		// Writes to the spawned bolt's component, so a pooled bolt takes this wave's modifier.
+		PoolManager.Spawn (projectileObj, pos, dir.transform.rotation, 0).GetComponent<NPC_projectile>().waveDamageModifier = waveDamageModifier;
 
 		if(null != projectileSpawnFx)
 		{

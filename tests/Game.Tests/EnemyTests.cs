@@ -178,6 +178,32 @@ public class EnemyTests : BattleTest {
 		Assert.Empty(Host.Errors);
 	}
 
+	[Fact]
+	public void PooledBoltTakesTheDamageOfTheWaveThatFiresIt() {
+		Build(sc => {
+			sc.impPrefab.GetComponent<NpcStats>().damagePointAddedPerWave = 0.3f;
+			sc.npcProjectilePrefab.GetComponent<NPC_projectile>().damageBasePoints = 7;
+			return new WaveManager.Wave[] { BattleScene.MakeWave(1, 2, sc.impPrefab), BattleScene.MakeWave(1, 2, sc.impPrefab) };
+		});
+		List<string> l_events = s.playmakerEffect.eventsSent;
+		int[] a_loss = new int[2];
+		for (int i_wave = 0; i_wave < 2; i_wave++) {
+			Run(0.1f);
+			NpcStats imp = Find("Imp");
+			imp.Reset(new Vector3(1, 0, 4), s.waveManager);
+			float f_health = s.player.health;
+			for (int i = 0; i < 200 && l_events.Count == i_wave; i++) {
+				Host.Step(0.05f);
+			}
+			a_loss[i_wave] = (int)(f_health - s.player.health);
+			imp.OnDamage(1000, imp.transform.position);
+			Run(2.5f);
+		}
+		// Wave 2: (int)(7 * 1.3 + 0.5), from the bolt wave 1 put back.
+		Assert.Equal(new[] { 7, 9 }, a_loss);
+		Assert.Empty(Host.Errors);
+	}
+
 	/// <summary>Taps on npc until a spell has hit it (its health changed) or it died.</summary>
 	void CastAt(NpcStats npc) {
 		float f_health = npc.health;
