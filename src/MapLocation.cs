@@ -70,7 +70,8 @@ public class MapLocation : MonoBehaviour {
     {
         mapToEnter = mapId;
         this.enabled = false;
-        // Goes through the loading scene, which reads sceneToLoad.
+        // Goes through the loading scene, whose SimpleLoadScreen reads nextLevel.
+        SimpleLoadScreen.nextLevel = sceneName;
         Application.LoadLevel("SimpleLoading");
     }
 }

@@ -375,8 +375,25 @@ public class MenuTests : GameTest {
 		}
 	}
 
+	[Fact]
+	public void TheLoadingSceneLoadsTheAreaChosenOnTheMapAtItsCheckpoint() {
+		PlayerPrefs.SetInt("KrakenCheckpointReached", 7);
+		LevelLoader.Initialize();
+		BuildMenu().gameObject.SendMessage("LoadGameLevelHard");
+		BuildLocation("Kraken", 5).EnterAreaCheckpoint();
+		BuildSimpleLoading();
+		Assert.Equal("Kraken", Host.LevelRequested);
+		Assert.Equal(7, LevelToLoad(5));
+		Assert.Empty(Host.Errors);
+	}
+
 	static SimpleLoadScreen BuildSimpleLoading(string s_next) {
 		SimpleLoadScreen.nextLevel = s_next;
+		return BuildSimpleLoading();
+	}
+
+	/// <summary>The "SimpleLoading" scene, with nextLevel as the scene before it left it.</summary>
+	static SimpleLoadScreen BuildSimpleLoading() {
 		SimpleLoadScreen sls = null;
 		Host.Build(delegate {
 			sls = Scene<SimpleLoadScreen>("SimpleLoading");
