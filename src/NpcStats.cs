@@ -646,7 +646,7 @@ public class NpcStats : MonoBehaviour
         if (isBossNPC && !GameManager.GetInstance().paused && !UltimateSpellManager.instance.ultimateTriggered && bossSound != null)
         {
             _bossLoopingSFX = SoundManager.PlayAudioClip(bossSound, transform.position, 1.0f, 1.0f, true);
-            bossSoundSource = _bossLoopingSFX.GetComponent<AudioSource>();
+            bossSoundSource = null != _bossLoopingSFX ? _bossLoopingSFX.GetComponent<AudioSource>() : null;
         }
 
         modifiedMaxHealth = maxhealth;

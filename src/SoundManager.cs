@@ -97,6 +97,11 @@ public class SoundManager : MonoBehaviour
 	
 	public void ReturnToPool(GameObject go)
 	{
+		// A null (playback was skipped) is left alone.
+		if(null == go)
+		{
+			return;
+		}
 		go.active = false;
 		_nextInstance = go;
 	}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,32 @@ public class SoundTests : BattleTest {
 			Global.b_sound = true;
 		}
 		Assert.NotNull(SoundManager.PlayAudioClip(clip, Vector3.zero));
+	}
+
+	[Fact]
+	public void WithTheSoundOffABoostEndsAndEveryBossOfTheWaveSpawns() {
+		PlayerPrefs.SetInt("sound", 0);
+		PlayerPrefs.SetInt("FireBoostCharges", 1);
+		PlayerPrefs.SetString("utilitySlot1", "FireBoost");
+		Build(sc => {
+			NpcStats boss = sc.goblinPrefab.GetComponent<NpcStats>();
+			boss.isBossNPC = true;
+			boss.bossSound = Clip("BossLoop");
+			return new WaveManager.Wave[] { BattleScene.MakeWave(1, 2, sc.goblinPrefab, sc.goblinPrefab) };
+		});
+		s.utilitySpell.fireBoostDuration = new float[] { 1, 1, 1, 1, 1 };
+		UtilitySpellButton[] slots = SpellBookTests.UtilityButtons(s);
+		Run(0.1f);
+		Assert.False(Global.b_sound);
+		List<NpcStats> l_bosses = Alive();
+		Assert.Equal(2, l_bosses.Count);
+		Assert.All(l_bosses, npc => Assert.Equal(27.5f, npc.health, 3));
+
+		slots[1].TriggerUtilitySpell();
+		Assert.True(s.uiManager.fireBoostUiFx.isPlaying);
+		Run(1.2f);
+		Assert.False(s.uiManager.fireBoostUiFx.isPlaying || s.player.fireBoostFX.isPlaying);
+		Assert.Empty(Host.Errors);
 	}
 
 	[Fact]

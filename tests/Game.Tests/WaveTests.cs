@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A battle scene as the start builds it; the level loader's statics (they outlive Host.Reset) are
-/// put back after each test.
+/// A battle scene as the start builds it; the sound flag and the level loader's statics (they
+/// outlive Host.Reset) are put back after each test.
 /// </summary>
 public abstract class BattleTest : GameTest, IDisposable {
 	protected BattleScene s;
@@ -82,6 +82,7 @@ public abstract class BattleTest : GameTest, IDisposable {
 	}
 
 	public void Dispose() {
+		Global.b_sound = true;
 		LevelLoader.crowsLevelToLoad = 0;
 		LevelLoader.crowsLastCheckpoint = 0;
 	}
