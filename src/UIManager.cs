@@ -343,6 +343,15 @@ public class UIManager : MonoBehaviour
 				PlayerPrefs.DeleteKey("SpiderSwarmLevel");
 				PlayerPrefs.DeleteKey("ZapLevel");
 				PlayerPrefs.DeleteKey("ColdSnapLevel");
+				PlayerPrefs.DeleteKey("AddLifeLevel");
+				PlayerPrefs.DeleteKey("AddManaLevel");
+				PlayerPrefs.DeleteKey("RegenLifeLevel");
+				PlayerPrefs.DeleteKey("BoostManaLevel");
+				PlayerPrefs.DeleteKey("FireBoostLevel");
+				PlayerPrefs.DeleteKey("IceBoostLevel");
+				PlayerPrefs.DeleteKey("LightningBoostLevel");
+				PlayerPrefs.DeleteKey("PoisonBoostLevel");
+				PlayerPrefs.DeleteKey("RemoveManaCostLevel");
 				PCManager.GetInstance().ResetLevelStuff();
 				reSpecLevel ++;
 				GetRespecPrice(reSpecLevel);

@@ -411,13 +411,14 @@ public class SpellBookTests : GameTest {
 
 	[Fact]
 	public void RespecTakesThePriceClearsRanksRefundsPointsAndRedrawsTheBook() {
-		Prefs(3, 2);
+		Prefs(3, 3);
 		PlayerPrefs.SetInt("arcaneDust", 80);
 		PlayerPrefs.SetInt("ZapLevel", 2);
 		PlayerPrefs.SetString("spellSlot2", "Zap");
 		BattleScene s = Scene();
 		UIManager ui = s.uiManager;
 		SpellLevelButton slash = Book(s, "FireSlash", 1, false, false);
+		SpellLevelButton boost = Book(s, "FireBoost", 1, false, true);
 		ui.ShowRespecPrice();
 		Assert.Equal("[ff0000]No Spells to Unlearn[-]", ui.respecPriceLabel.text);
 		Assert.False(ui.respecPopUp.active);
@@ -426,6 +427,8 @@ public class SpellBookTests : GameTest {
 		Host.Step(f_frame);
 		slash.SendMessage("RankUp");
 		slash.SendMessage("RankUp");
+		boost.SendMessage("RankUp");
+		Assert.Equal(2, PlayerPrefs.GetInt("FireBoostLevel"));
 		ui.ShowRespecPrice();
 		Assert.Equal("[26fcff]Unlearn ALL Spells for[-][ff0000] 50[-][26fcff] Arcane Dust?[-]", ui.respecPriceLabel.text);
 		Assert.True(ui.respecPopUp.active);
@@ -433,11 +436,12 @@ public class SpellBookTests : GameTest {
 		Host.Step(f_frame);
 		Assert.Equal(30, s.arcaneDustManager.Arcane);
 		Assert.False(PlayerPrefs.HasKey("ZapLevel") || PlayerPrefs.HasKey("SpellRankIncreased"));
-		Assert.Equal(2, s.player.UnspentSkill);
-		Assert.Equal(2, PlayerPrefs.GetInt("skillsPointsAvailable"));
+		Assert.Equal(3, s.player.UnspentSkill);
+		Assert.Equal(3, PlayerPrefs.GetInt("skillsPointsAvailable"));
 		Assert.Equal(1, PlayerPrefs.GetInt("ReSpec Level"));
 		Assert.True(ui.rootBook.active);
 		Assert.Equal("1", slash.rankLevel.text);
+		Assert.Equal("1", boost.rankLevel.text);
 		Assert.Equal("FireSlash", PlayerPrefs.GetString("spellSlot1"));
 		Assert.Equal("", PlayerPrefs.GetString("spellSlot2"));
 		Assert.Null(s.player.activeSlot2.prefabSpell);
@@ -450,7 +454,7 @@ public class SpellBookTests : GameTest {
 		Assert.True(ui.notEnoughArcane.enabled);
 		Assert.Equal(2, PlayerPrefs.GetInt("FireSlashLevel"));
 		Assert.Equal(30, s.arcaneDustManager.Arcane);
-		Assert.Equal(1, s.player.UnspentSkill);
+		Assert.Equal(2, s.player.UnspentSkill);
 		Assert.Empty(Host.Errors);
 	}
 
