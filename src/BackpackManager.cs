@@ -47,9 +47,8 @@ public class BackpackManager: MonoBehaviour
 	
 	public void ToggleGearColliders(bool state)
 	{
-		// Only disabling clears the list; enabling appends occupants again, so repeated enables
-		// list the same item more than once.
-		if(!state) gear.Clear();
+		// The list is rebuilt from the current occupants on every call.
+		gear.Clear();
 		foreach(BackpackSlot s in slots)
 		{
 			if(s.occupant != null)
@@ -145,8 +144,8 @@ public class BackpackManager: MonoBehaviour
 			if(s.occupant == e_obj) current = s;
 		}
 		// Also returns when neither the new slot nor the item's current slot is found, since both
-		// stay null.
-		if(target == current) return;
+		// stay null, and when an item in no slot meets an occupant that would have nowhere to go.
+		if(target == current || (current == null && target != null && target.occupant)) return;
 		
 		//get the occupant
 		EquipmentObject occupant = null;

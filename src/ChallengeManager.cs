@@ -128,9 +128,9 @@ public class ChallengeManager : MonoBehaviour
 		// below.
 		int killCount = PlayerPrefs.GetInt("totalNPCKilled");
 
-	// Exact equality means the grant happens only on a frame where the stored total is exactly 10.
-	// The saved flag stops it from repeating while the total stays at 10.
-	if (killCount == 10)
+	// A total at or past 10 grants it, even when several kills land in one frame. The saved flag
+	// stops it from repeating.
+	if (killCount >= 10)
 		{
 			if (!PlayerPrefs.HasKey("Murderer"))
 			{
@@ -139,9 +139,9 @@ public class ChallengeManager : MonoBehaviour
 				MageAchievements.aID.Murderer();
 			}
 		}
-	// Each kill tier has its own saved marker. Reaching 1000 grants only Savior; lower tiers are
-	// granted only if their exact values were seen on earlier frames.
-	if (killCount == 100)
+	// Each kill tier has its own saved marker, so a total that jumps past several tiers grants
+	// each of them once.
+	if (killCount >= 100)
 		{
 			if (!PlayerPrefs.HasKey("Massacre"))
 			{
@@ -150,7 +150,7 @@ public class ChallengeManager : MonoBehaviour
 				MageAchievements.aID.Massacre();
 			}
 		}
-	if (killCount == 500)
+	if (killCount >= 500)
 		{
 			if (!PlayerPrefs.HasKey("Butcher"))
 			{
@@ -159,7 +159,7 @@ public class ChallengeManager : MonoBehaviour
 				MageAchievements.aID.Butcher();
 			}
 		}
-		if (killCount == 1000)
+		if (killCount >= 1000)
 		{
 			if (!PlayerPrefs.HasKey("Savior"))
 			{

@@ -661,6 +661,7 @@ public class CodexDisplay: MonoBehaviour {
 		// This wipes every saved key, including kill stats, region flags and tutorial flags. The
 		// toggle is then shown as on, which matches TutorialTextDisabled now being absent.
 		PlayerPrefs.DeleteAll ();
+		tutorialEnable = true;
 		if (!tutorialTextToggle.startsActive) {
 			tutorialTextToggle.startsActive = true;
 		}

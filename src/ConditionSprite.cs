@@ -56,7 +56,7 @@ public class ConditionSprite : MonoBehaviour {
 			{
 				if(!overrideDamage)
 				{
-					if(npc.isAlive && (damageTick > 0))
+					if(!npc.isAlive || (damageTick > 0))
 					{
 						damageTick -= Time.deltaTime ;
 					}

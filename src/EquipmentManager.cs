@@ -636,6 +636,7 @@ public class EquipmentManager : MonoBehaviour {
 		int				slot	= data.saveSlot;
 		PlayerPrefs.DeleteKey("equipData" + slot.ToString());
 		equipment.Remove(data);
+		nextSaveSlot--;
 		foreach(EquipmentData equipData in equipment){
 			if(equipData.saveSlot > slot){
 				PlayerPrefs.DeleteKey("equipData" + equipData.saveSlot.ToString());

@@ -336,10 +336,11 @@ public class EquipmentObject : MonoBehaviour {
 					}
 					
 					
-					// Dropping on a backpack slot unequips the item if needed and then moves it.
+					// Dropping on a backpack slot unequips the item if needed and then moves it. With the
+					// bag full an equipped item stays equipped.
 					if( hit.collider.name.Equals("Slot"))
 					{
-						if( this.equipped)
+						if( this.equipped && EquipmentManager.equipManager.backpack.OpenSlotAvailable())
 						{
 							this.equipped = false;
 							UnequipGear();

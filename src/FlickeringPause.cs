@@ -35,8 +35,8 @@ public class FlickeringPause : MonoBehaviour
 
     IEnumerator EnableRenderer()
     {
-            this.renderer.enabled = true; 
-
             yield return new WaitForSeconds(0.2f);
+
+            this.renderer.enabled = true; 
     }
 }

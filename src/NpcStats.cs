@@ -433,6 +433,13 @@ public class NpcStats : MonoBehaviour
             {
                 bossSoundSource.Pause();
             }
+            // The loop goes back to the pool, so the next spawn takes its own.
+            if (null != _bossLoopingSFX)
+            {
+                SoundManager.GetInstance().ReturnToPool(_bossLoopingSFX);
+                _bossLoopingSFX = null;
+                bossSoundSource = null;
+            }
 
             if (null != deathSoundAlt)
             {
@@ -464,8 +471,7 @@ public class NpcStats : MonoBehaviour
             {
                 PoolManager.Spawn(deathPrefab, gameObject.transform.position, deathPrefab.transform.rotation, 10.0f);
             }
-            // These are substring matches and are not exclusive. A name containing "Ratkin" also
-            // contains "Rat", so it counts for both Ratkin and Rat.
+            // These are substring matches and are not exclusive; a Ratkin is kept out of Rat.
             if (npcName.Contains("Goblin"))
             {
                 StatisticsTracker.Instance.UpdateStat(StatType.KilledGoblin, 1);
@@ -512,7 +518,7 @@ public class NpcStats : MonoBehaviour
                 MageAchievements.aID.KilledSpider();
                 ChallengeManager.Instance.KilledSpider();
             }
-            if (npcName.Contains("Rat"))
+            if (npcName.Contains("Rat") && !npcName.Contains("Ratkin"))
             {
                 StatisticsTracker.Instance.UpdateStat(StatType.KilledRat, 1);
                 MageAchievements.aID.KilledRat();
@@ -721,10 +727,12 @@ public class NpcStats : MonoBehaviour
         {
             _speed = 0.0f;
             // The ranged boss's looping sound is returned to the pool when it reaches its firing
-            // spot.
+            // spot, and let go so that Update no longer plays or pauses it.
             if (null != _bossLoopingSFX)
             {
                 SoundManager.GetInstance().ReturnToPool(_bossLoopingSFX);
+                _bossLoopingSFX = null;
+                bossSoundSource = null;
             }
         }
     }

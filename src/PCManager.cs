@@ -65,6 +65,7 @@ public class PCManager : MonoBehaviour
 
     private bool chargingSpell;
     private PlayerProjectile chargedSpell;
+    private Vector3 chargeTarget;
     private float chargeInterval;
     private float nextCharge;
     private int maxCharges;
@@ -766,7 +767,6 @@ public class PCManager : MonoBehaviour
 
         UltimateSpellManager.instance.DamageReceived(damage);
 
-        getHurtEffects();
         bool tookDamage = false;
         // At exactly 0 health further hits are ignored. Health is allowed to go below zero, and
         // Update clamps it.
@@ -778,6 +778,8 @@ public class PCManager : MonoBehaviour
         {
             health -= damage;
         }
+        // Judged on the health this hit leaves.
+        getHurtEffects();
         return tookDamage;
     }
 
@@ -837,6 +839,7 @@ public class PCManager : MonoBehaviour
             if(!chargingSpell)
             {
                 chargingSpell = true;
+                chargeTarget = targetPos;
                 chargedSpell = currentProcessingSlot.prefabSpell.GetComponent<PlayerProjectile>();
                 chargeInterval = chargedSpell.chargeInterval;
                 nextCharge = chargeInterval;
@@ -873,8 +876,8 @@ public class PCManager : MonoBehaviour
             }
             else
             {
-                //out of mana, call fire and zero out everything
-                InputUp(Vector3.zero);
+                //out of mana, fire at the pressed target and zero out everything
+                InputUp(chargeTarget);
                 mana = 0;
                 nextCharge = chargeInterval;
             }
@@ -907,6 +910,8 @@ public class PCManager : MonoBehaviour
             {
                 FireWeapon(targetPos);
             }
+            // The charge is spent, so a later release fires nothing of it.
+            chargedSpell = null;
         }
     }
 

@@ -195,8 +195,8 @@ public class PlayerProjectile : MonoBehaviour
 	public bool manaLeech = false;
 	
 	/// <summary>
-	/// Set once the spell has exploded, so Update stops moving it while the delayed despawn is
-	/// pending.
+	/// Set once the spell has exploded, so Update stops moving it and a non-piercing spell hits no
+	/// further enemy while the delayed despawn is pending.
 	/// </summary>
 	private bool _inactive = false;
 	
@@ -304,8 +304,8 @@ public class PlayerProjectile : MonoBehaviour
     }
 
 	/// <summary>
-	/// Modifiers are fractions added to 1, so 0.5 means +50%. The slow modifier is read differently
-	/// per hit path; see OnTriggerEnter.
+	/// Modifiers are fractions added to 1, so 0.5 means +50%. The slow modifier is a percentage,
+	/// as PCManager caps it at 100; see OnTriggerEnter.
 	/// </summary>
 	public void SetModifiers(float fireMod, float iceMod, float lightningMod, float poisonMod, float speedMod, float slowMod, float aoeMod, float residualSlowMod, float damageMod)
     {
@@ -799,7 +799,7 @@ public class PlayerProjectile : MonoBehaviour
     void OnTriggerEnter(Collider collider) 
 	{
 		// for non piercing spells
-		if (collider.CompareTag ("Enemy") && !ignoreNPCs && piercing == false) 
+		if (collider.CompareTag ("Enemy") && !ignoreNPCs && piercing == false && !_inactive) 
 		{
 			NpcStats npc = null;
 			npc = collider.GetComponent<NpcStats>();
@@ -855,8 +855,8 @@ public class PlayerProjectile : MonoBehaviour
 				
 				if (slowEffect > 0 && slowDuration > 0) 
 				{
-					// Here the slow modifier is read as a percentage (25 means +25%). The piercing
-					// path below reads it as a fraction.
+					// The slow modifier is read as a percentage (25 means +25%), on the piercing
+					// path below too.
 					npc.Slow(slowDuration, slowEffect * (1 + (float)(((float)slowEffectModifier) / 100)));
 				}
 			}
@@ -901,7 +901,7 @@ public class PlayerProjectile : MonoBehaviour
 				
 				if (slowEffect > 0 && slowDuration > 0) 
 				{
-					npc.Slow (slowDuration, slowEffect * (1 + (float)(slowEffectModifier)));
+					npc.Slow (slowDuration, slowEffect * (1 + (float)(slowEffectModifier) / 100));
 				}
 			}
 		}

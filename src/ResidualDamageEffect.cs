@@ -149,6 +149,11 @@ public class ResidualDamageEffect : MonoBehaviour
 					sound.Active = true;
 		   			
 		   			NpcStats npc = e.GetComponent<NpcStats>();
+		   			// An enemy-tagged object without stats is neither hurt, slowed nor tracked.
+		   			if (!npc)
+		   			{
+		   				continue;
+		   			}
 
                     if (npc)
                     {

@@ -26,7 +26,7 @@ public class SimpleLoadScreen : MonoBehaviour {
 			}
 		}
 
-        // Throws if nextLevel was never assigned, since null has no Length.
-        Application.LoadLevelAsync(nextLevel.Length > 0 ? nextLevel : defaultScene); 
+        // The default scene loads while nextLevel is unset or empty.
+        Application.LoadLevelAsync(!string.IsNullOrEmpty(nextLevel) ? nextLevel : defaultScene); 
 	}
 }

@@ -29,6 +29,7 @@ public class SlotPurchase : MonoBehaviour {
         get { return SlotPurchase.unlockedSpellSlot2; }
         set
         {
+            SlotPurchase.unlockedSpellSlot2 = value;
             // Each assignment stores 1 under this key.
             PlayerPrefs.SetInt("secondarySpellPurchased", 1);
         }
@@ -40,6 +41,7 @@ public class SlotPurchase : MonoBehaviour {
         get { return SlotPurchase.unlockedSpellSlot3; }
         set
         {
+            SlotPurchase.unlockedSpellSlot3 = value;
             PlayerPrefs.SetInt("tertiarySpellPurchased", 1);
         }
     }
@@ -50,6 +52,7 @@ public class SlotPurchase : MonoBehaviour {
         get { return SlotPurchase.unlockedUltimate; }
         set
         {
+            SlotPurchase.unlockedUltimate = value;
             PlayerPrefs.SetInt("ultimateGaugeUnlocked", 1);
         }
     }

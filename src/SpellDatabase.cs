@@ -65,9 +65,9 @@ public class SpellDatabase : MonoBehaviour {
             strData.ReadLine();
 
             while ((line = strData.ReadLine()) != null) {
-                // Plain comma split, so fields cannot hold commas. Columns: name, rank, cost,
-                // damage, unlock level, unlock rank, gems, element, effect value, effect text,
-                // duration, recast delay.
+                // Plain comma split, so fields cannot hold commas. Columns, in SpellData's
+                // constructor order: name, rank, min damage, max damage, mana cost, min elemental,
+                // max elemental, element, unlock level, flavour text, aoe dps, cooldown.
                 string[] data = line.Split(',');
 
                 // Unrecognized element text falls back to Fire.

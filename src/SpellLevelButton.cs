@@ -107,11 +107,11 @@ public class SpellLevelButton : MonoBehaviour
 				// A missing "arcaneDust" key reads as 0.
 				if(scrollPrice > PlayerPrefs.GetInt("arcaneDust"))
 				{
-					notEnoughArcane.SetActive(false);
+					notEnoughArcane.SetActive(true);
 				}
 				else if(scrollPrice <= PlayerPrefs.GetInt("arcaneDust"))
 				{
-					notEnoughArcane.SetActive(true);
+					notEnoughArcane.SetActive(false);
 				}
 			}
 		}		
@@ -150,11 +150,11 @@ public class SpellLevelButton : MonoBehaviour
 			{
 				if(scrollPrice > PlayerPrefs.GetInt("arcaneDust"))
 				{
-					notEnoughArcane.SetActive(false);
+					notEnoughArcane.SetActive(true);
 				}
 				else if(scrollPrice <= PlayerPrefs.GetInt("arcaneDust"))
 				{
-					notEnoughArcane.SetActive(true);
+					notEnoughArcane.SetActive(false);
 				}
 			}
 		}		

@@ -212,11 +212,11 @@ public class TreasureManager : MonoBehaviour {
 	/// <summary>
 	/// Each argument is the chance of its tier, and the tiers are stacked from legendary down to
 	/// common across 0..1. With legendary 0.05, epic 0.1 and common 0.85, a roll of 0.12 lands in
-	/// epic. The -0.1 defaults push a tier below zero, so it is never chosen and the tiers after it
-	/// shift down. Returns null for a roll past the sum of the chances, for a roll on a tier
-	/// boundary, or for a tier with no loot.
+	/// epic. A tier left out takes no part of 0..1, so the tiers after it keep their ranges.
+	/// Returns null for a roll past the sum of the chances, for a roll on a tier boundary, or for a
+	/// tier with no loot.
 	/// </summary>
-	public GameObject GetRandomTreasure(float common, float uncommon = -0.1f, float rare = -0.1f, float epic = -0.1f, float legendary = -0.1f){
+	public GameObject GetRandomTreasure(float common, float uncommon = 0f, float rare = 0f, float epic = 0f, float legendary = 0f){
 		
 		
 		float randomNumberToChooseRarity = Random.Range(0f, 1f);		

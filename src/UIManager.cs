@@ -401,7 +401,7 @@ public class UIManager : MonoBehaviour
 	/// panel is open.
 	/// </summary>
 	public void ShowStats(bool show){
-        if (!PlayerPrefs.HasKey("characterTutorialShowed"))
+        if (show && !PlayerPrefs.HasKey("characterTutorialShowed"))
         {
             CharacterTutorial();
         }
@@ -417,11 +417,11 @@ public class UIManager : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Calling this with false still shows the spell tutorial if it has not been seen yet.
+	/// Opening shows the spell tutorial if it has not been seen yet; closing does not.
 	/// </summary>
 	public void ShowBook(bool show){
 		
-        if (!PlayerPrefs.HasKey("spellTutorialShowed"))
+        if (show && !PlayerPrefs.HasKey("spellTutorialShowed"))
         {
             BookTutorial();
         }

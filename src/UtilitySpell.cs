@@ -141,6 +141,7 @@ public class UtilitySpell : MonoBehaviour {
         poisonBoostRank = PlayerPrefs.GetInt("PoisonBoostLevel", poisonBoostRank);
         healRank = PlayerPrefs.GetInt("AddLifeLevel", healRank);
         manaRank = PlayerPrefs.GetInt("AddManaLevel", manaRank);
+        regenRank = PlayerPrefs.GetInt("RegenLifeLevel", regenRank);
 	}
 	
 	// Update is called once per frame
@@ -153,6 +154,7 @@ public class UtilitySpell : MonoBehaviour {
         poisonBoostRank = PlayerPrefs.GetInt("PoisonBoostLevel", poisonBoostRank);
         healRank = PlayerPrefs.GetInt("AddLifeLevel", healRank);
         manaRank = PlayerPrefs.GetInt("AddManaLevel", manaRank);
+        regenRank = PlayerPrefs.GetInt("RegenLifeLevel", regenRank);
         UpdateCooldownTimers();
         if (regenActive)
         {

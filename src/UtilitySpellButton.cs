@@ -98,6 +98,8 @@ public class UtilitySpellButton : MonoBehaviour {
 	public void DeassignSpell() {
 		isActive = false;
 		isAssigned = false;
+		// The slot's saved spell goes too, so the next start does not load it here again.
+		PlayerPrefs.DeleteKey("utilitySlot"+slot);
 		sprite.spriteName = defaultSpriteName;
 		utilitySlotCount.gameObject.SetActive(false);
 	}

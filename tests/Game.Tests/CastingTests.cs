@@ -279,10 +279,13 @@ public class CastingTests : GameTest {
 		prefab.constant = true;
 		prefab.lifeLeech = true;
 		prefab.manaLeech = true;
+		prefab.slowEffect = 0.25f;
 		prefab.GetComponent<BoxCollider>().size = new Vector3(3, 1, 3);
 		PCManager pc = s.player;
 		pc.manaRechargeAmount = 0;
+		pc.slowEffectModifier = 100;
 		NpcStats npc = Goblin();
+		float f_speed = npc.CurrentSpeed;
 		Press(s, npc.transform.position + new Vector3(-0.5f, 0, 0));
 		PlayerProjectile p = GameObject.Find("FireSlash(Clone)").GetComponent<PlayerProjectile>();
 		pc.health = 99.9f;
@@ -292,6 +295,8 @@ public class CastingTests : GameTest {
 		StepUntilHit(npc);
 		Host.Step(F);
 		Assert.Equal(2 * p.elementalDamage, f_health - npc.health, 3);
+		// The slow modifier counts as a percentage on this path too: 0.25 * 2.
+		Assert.Equal(f_speed * 0.5f, npc.CurrentSpeed, 3);
 		Assert.Equal(100f, pc.health);
 		Assert.Equal(100f, pc.mana);
 		Assert.Empty(Host.Errors);
@@ -320,7 +325,12 @@ public class CastingTests : GameTest {
 		Assert.Equal(5f, area.damage);
 		Assert.Equal(9f, area.aoeSquared);
 		float f_health = npc.health;
+		// An enemy-tagged object without stats inside is left alone.
+		GameObject go_crate = new GameObject("Crate");
+		go_crate.tag = "Enemy";
+		go_crate.transform.position = area.transform.position;
 		PlayerTests.Steps(10);
+		Object.DestroyImmediate(go_crate);
 		Assert.Equal(f_health - 5f, npc.health, 3);
 		Assert.Equal(condition, npc.condition.currentCondition);
 		Assert.Equal(f_speed * (1f - f_slow), npc.CurrentSpeed, 3);

@@ -72,7 +72,9 @@ public class EffectTests : BattleTest {
 			flicker.gameObject.AddComponent<Renderer>();
 		});
 		GameObject go_puff = PoolManager.Spawn(go_smoke, Vector3.zero, Quaternion.identity, 1.05f);
-		Run(0.6f, F);
+		Run(0.1f, F);
+		Assert.False(flicker.renderer.enabled);
+		Run(0.5f, F);
 		Assert.True(go_child.active && hide.gameObject.active);
 		Assert.True(flicker.renderer.enabled);
 		Assert.True(go_puff.active);

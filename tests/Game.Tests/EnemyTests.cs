@@ -143,6 +143,8 @@ public class EnemyTests : BattleTest {
 			ranged.projectileSpawnFx = fx;
 			ranged.projectileSpawnFxLocation = go_hand.transform;
 			ranged.soundWhenFiring = clip;
+			sc.impPrefab.GetComponent<NpcStats>().isBossNPC = true;
+			sc.impPrefab.GetComponent<NpcStats>().bossSound = Clip("BossLoop");
 			return new WaveManager.Wave[] { BattleScene.MakeWave(1, 2, sc.impPrefab) };
 		});
 		Run(0.1f);
@@ -172,6 +174,8 @@ public class EnemyTests : BattleTest {
 		Assert.Equal(new[] { "DamageFlash" }, l_events);
 		Run(0.1f);
 		Assert.False(bolt.gameObject.active);
+		// The boss's loop went back to the pool at the fire zone; the boss no longer plays that source.
+		Assert.DoesNotContain(Pool(), go => !go.active && go.GetComponent<AudioSource>().isPlaying);
 		// The next bolt follows fireInterval (2 s) after the first.
 		Run(2.2f);
 		Assert.Equal(2, l_events.Count);
@@ -240,6 +244,17 @@ public class EnemyTests : BattleTest {
 		s.floatingTextManager.useText = false;
 		goblin.OnDamage(1, Vector3.zero, PlayerProjectile.SpellElement.Fire, 1, true);
 		Assert.Empty(Texts());
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ASpellThatDoesNotPierceHitsOneOfTwoEnemiesOnOneSpot() {
+		BuildStanding(0, sc => sc.goblinPrefab, sc => sc.goblinPrefab);
+		List<NpcStats> l = Alive();
+		foreach (NpcStats npc in l) npc.Reset(new Vector3(6, 0, 0), s.waveManager);
+		Tap(l[0].transform.position);
+		Run(1f, 1f / 30f);
+		Assert.Single(l, npc => npc.health < 27.5f);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -482,17 +497,15 @@ public class EnemyTests : BattleTest {
 
 	[Theory]
 	[InlineData(9, "<ACHIEVEMENT_ID_MURDERER>")]
-	[InlineData(99, "<ACHIEVEMENT_ID_MASSACRE>")]
-	[InlineData(11, null)]
-	public void TotalKillsReachAnAchievementOnlyAtItsExactCount(int i_before, string s_achievement) {
+	[InlineData(99, "<ACHIEVEMENT_ID_MURDERER> <ACHIEVEMENT_ID_MASSACRE>")]
+	public void TotalKillsGrantEachAchievementReachedOnce(int i_before, string s_achievements) {
 		PlayerPrefs.SetInt("totalNPCKilled", i_before);
 		PlayerPrefs.SetInt("stat_goblinKilled", 1);
 		BuildStanding(1, sc => sc.goblinPrefab);
 		Find("Goblin").OnDamage(10, Vector3.zero);
 		Run(0.5f);
 		Assert.Equal(i_before + 1, PlayerPrefs.GetInt("totalNPCKilled"));
-		Assert.Equal(s_achievement, Host.Reported.Count > 0 ? Host.Reported[0].Key : null);
-		Assert.True(Host.Reported.Count <= 1);
+		Assert.Equal(s_achievements, string.Join(" ", Host.Reported.ConvertAll(kv => kv.Key)));
 		Assert.Empty(Host.Errors);
 	}
 }

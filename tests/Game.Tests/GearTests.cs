@@ -242,6 +242,14 @@ public class GearTests : GameTest {
 		Assert.Equal(0, PlayerPrefs.GetInt("equippedChest") + PlayerPrefs.GetInt("equippedHelm") + PlayerPrefs.GetInt("equippedShoulder")
 			+ PlayerPrefs.GetInt("equippedBracer") + PlayerPrefs.GetInt("equippedRing") + PlayerPrefs.GetInt("equippedTrinket")
 			+ PlayerPrefs.GetInt("equippedWeapon") + PlayerPrefs.GetInt("equippedBoots") + PlayerPrefs.GetInt("equippedOffHand"));
+		// With the bag full, it stays equipped and the slot keeps its item.
+		Gear.Drag(s, b, tr_att);
+		while (s.backpack.OpenSlotAvailable()) Gear.Loot(s, TreasureManager.TreasureRarity.Common);
+		EquipmentObject c = a_slots[4].occupant;
+		Gear.Drag(s, b, a_slots[4].slot);
+		Assert.Same(tr_att, b.transform.parent);
+		Assert.Equal(Tint(TreasureManager.TreasureRarity.Rare), tr_att.GetComponent<UISprite>().color);
+		Assert.Same(c, a_slots[4].occupant);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -276,6 +284,8 @@ public class GearTests : GameTest {
 		Assert.True(b == null);
 		Assert.Null(s.backpack.slots[1].occupant);
 		Assert.False(PlayerPrefs.HasKey("equipData0"));
+		// The freed save slots are taken again.
+		Assert.Equal(0, Gear.Loot(s, TreasureManager.TreasureRarity.Common).data.saveSlot);
 		Assert.Empty(Host.Errors);
 	}
 	// A new scene start: the scene ends, the saved game stays.

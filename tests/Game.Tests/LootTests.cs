@@ -147,10 +147,10 @@ public class LootTests : GameTest {
 			sc.treasureManager.epicLoot = new TreasureManager.WeighedLoot[] { Weighed(sc.lifePotionPrefab, 0), Weighed(sc.equipmentPrefabs[3], 1) };
 		});
 		TreasureManager tm = s.treasureManager;
-		// Left out, the four rarer tiers sit below zero and pull common down to the first 0.1.
-		Dictionary<string, float> d_share = Draw(4000, () => tm.GetRandomTreasure(0.5f));
-		Assert.InRange(Share(d_share, "none"), 0.88f, 0.92f);
-		Assert.InRange(Share(d_share, "Orb"), 0.03f, 0.045f);
+		// Left out, the four rarer tiers have no chance: a common chance of 1 always drops common loot.
+		Dictionary<string, float> d_share = Draw(4000, () => tm.GetRandomTreasure(1f));
+		Assert.Equal(0f, Share(d_share, "none"));
+		Assert.InRange(Share(d_share, "Orb"), 0.35f, 0.4f);
 		Assert.Equal(0f, Share(d_share, "EpicEquipment") + Share(d_share, "LegendaryEquipment"));
 		// A tier without loot gives nothing; an entry of weight 0 is never picked.
 		Assert.Equal(1f, Share(Draw(200, () => tm.GetRandomTreasure(0, 0, 1, 0, 0)), "none"), 3);

@@ -434,6 +434,10 @@ public class MenuTests : GameTest {
 			Assert.Equal("MainMenu", Host.LevelRequested);
 		}
 		Assert.Equal(new[] { true, true, true }, a_seen);
+		// Never set at all: the default as well.
+		Host.Reset();
+		BuildSimpleLoading(null);
+		Assert.Equal("MainMenu", Host.LevelRequested);
 	}
 
 	[Fact]

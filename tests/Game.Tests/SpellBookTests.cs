@@ -259,8 +259,10 @@ public class SpellBookTests : GameTest {
 		u.fireBoostDuration = new float[] { 4, 6, 8, 10, 12 };
 		u.iceBoostUnlockNeededLevel = 7;
 		SpellLevelButton scroll = Book(s, "FireBoost", 1, false, true);
+		scroll.scrollPrice = 100;
 		s.uiManager.Book();
 		Host.Step(f_frame);
+		Assert.False(scroll.notEnoughArcane.active);
 		Assert.Equal(1, u.GetCharges("AddLife"));
 		Assert.Equal(3, u.GetCharges("AddMana"));
 		Assert.Equal(3, PlayerPrefs.GetInt("AddManaCharges"));
@@ -275,6 +277,7 @@ public class SpellBookTests : GameTest {
 		Assert.Equal(1, u.GetCharges("FireBoost"));
 		Assert.Equal(1, PlayerPrefs.GetInt("FireBoostCharges"));
 		Assert.Equal("1", scroll.scrollCount.text);
+		Assert.True(scroll.notEnoughArcane.active);
 		Assert.Equal(1, u.GetCharges("AddLife"));
 		Assert.Equal(0, u.GetCharges("RegenLife"));
 
@@ -324,6 +327,20 @@ public class SpellBookTests : GameTest {
 		Assert.Equal("Extra_SpellSlot_Background", slots[0].sprite.spriteName);
 		Assert.False(slots[0].utilitySlotCount.gameObject.active);
 		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AUtilitySpellMovedToTheOtherSlotStartsThereNextTime() {
+		PlayerPrefs.SetInt("FireBoostCharges", 1);
+		PlayerPrefs.SetString("utilitySlot1", "FireBoost");
+		UtilitySpellButton[] slots = UtilityButtons(Scene());
+		Host.Step(f_frame);
+		slots[0].AssignSpell("FireBoost");
+		Host.Reset(true);
+		slots = UtilityButtons(Scene());
+		Host.Step(f_frame);
+		Assert.Equal("Icon_FireBoost", slots[0].sprite.spriteName);
+		Assert.Equal("AddMana", slots[1].utilitySpellName);
 	}
 
 	[Theory]

@@ -53,6 +53,7 @@ public class UiTests : GameTest {
 		Assert.False(sp.ultimateGaugeLock.active || sp.ultimateNotUnlocked.active);
 		Assert.True(sp.textPopUp.active);
 		Assert.Equal(1, PlayerPrefs.GetInt("ultimateGaugeUnlocked"));
+		Assert.True(SlotPurchase.UnlockedSpellSlot2 && SlotPurchase.UnlockedSpellSlot3 && SlotPurchase.UnlockedUltimate);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -125,6 +126,8 @@ public class UiTests : GameTest {
 				break;
 			}
 			Assert.False(s.gameManager.paused || ui.rootGameOver.active);
+			// Closing the panels opens no tutorial behind the running game.
+			Assert.False(ui.characterPage_enable.active || ui.tutorialPage_enable.active);
 			AssertColliders(s, true, 3);
 			Assert.Equal(s.player.MaxHealth(), s.player.health);
 			Assert.True(s.player.mana >= s.player.MaxMana);
