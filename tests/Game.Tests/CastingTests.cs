@@ -111,6 +111,10 @@ public class CastingTests : GameTest {
 		Assert.Equal(0f, pc.mana);
 		Assert.Equal("NOT ENOUGH MANA", s.manaPanel.ManaAmount.text);
 		Host.SetMouseButton(false);
+		Host.Step(F);
+		// That charge is spent: with the slot then emptied, a later press and release do nothing.
+		pc.UpdateSpellSlot(0, -2);
+		Press(s, Vector3.zero);
 		Assert.Empty(Host.Errors);
 	}
 
