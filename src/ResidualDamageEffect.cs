@@ -149,11 +149,6 @@ public class ResidualDamageEffect : MonoBehaviour
 					sound.Active = true;
 		   			
 		   			NpcStats npc = e.GetComponent<NpcStats>();
-		   			// An enemy-tagged object without stats is neither hurt, slowed nor tracked.
-		   			if (!npc)
-		   			{
-		   				continue;
-		   			}
 
                     if (npc)
                     {
@@ -164,6 +159,11 @@ public class ResidualDamageEffect : MonoBehaviour
                         {
                            SpellStatTracker.SpellKill(spellName);
 						}
+                    }
+                    else
+                    {
+                        // An enemy-tagged object without stats is neither slowed nor tracked.
+                        continue;
                     }
 
                     // Slow unslowed enemies 
