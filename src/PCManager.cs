@@ -446,9 +446,9 @@ public class PCManager : MonoBehaviour
         if(unspentStatPoints > 0)
         {
             unspentStatPoints -= 1;
-            PlayerPrefs.SetInt("statsPointsAvailable", (int)unspentStatPoints);
+            PlayerPrefs.SetInt("statsPointsAvailable", unspentStatPoints);
             powerModifier += 1;
-            PlayerPrefs.SetInt("stats_power", (int)powerModifier);
+            PlayerPrefs.SetInt("stats_power", powerModifier);
             // Each power point adds 1 to damageModifier. Power is also counted again on its own
             // (0.05 each) in the damage multiplier at fire time.
             damageModifier += 1;
@@ -460,9 +460,9 @@ public class PCManager : MonoBehaviour
         if(unspentStatPoints > 0)
         {
             unspentStatPoints -= 1;
-            PlayerPrefs.SetInt("statsPointsAvailable", (int)unspentStatPoints);
+            PlayerPrefs.SetInt("statsPointsAvailable", unspentStatPoints);
             vitalityModifier += 1;
-            PlayerPrefs.SetInt("stats_vitality", (int)vitalityModifier);
+            PlayerPrefs.SetInt("stats_vitality", vitalityModifier);
             // Matches the 10 per vitality point in MaxHealth(), so current health rises along with
             // the cap.
             health += 10;
@@ -477,7 +477,7 @@ public class PCManager : MonoBehaviour
         if(unspentSkillPoints > 0)
         {
             unspentSkillPoints -= 1;
-            PlayerPrefs.SetInt("skillsPointsAvailable", (int)unspentSkillPoints);
+            PlayerPrefs.SetInt("skillsPointsAvailable", unspentSkillPoints);
             PlayerPrefs.SetInt("SpellRankIncreased", 0);
         }
     }
@@ -886,7 +886,7 @@ public class PCManager : MonoBehaviour
 
     public void InputUp(Vector3 targetPos)
     {
-        if((bool)chargedSpell)
+        if(chargedSpell)
         {
             // The charge count is passed to the spell before firing, so the shot uses it.
             chargedSpell.UpdateChargeIntervals(currentChargeIntervals);
@@ -952,7 +952,7 @@ public class PCManager : MonoBehaviour
                                    out firedProjectile))
                 {
                     lowMana = false;
-                    if((bool)firedProjectile)
+                    if(firedProjectile)
                     {
                         firedProjectile.GetComponent<PlayerProjectile>().SetModifiers(
                             fireModifier  ,
@@ -1011,7 +1011,7 @@ public class PCManager : MonoBehaviour
                     {
                         lowMana = false;
 
-                        if((bool)firedProjectile)
+                        if(firedProjectile)
                         {
                             firedProjectile.GetComponent<PlayerProjectile>().SetModifiers(
                                 fireModifier  ,
@@ -1068,7 +1068,7 @@ public class PCManager : MonoBehaviour
                 {
                     lowMana = false;
 
-                    if((bool)firedProjectile)
+                    if(firedProjectile)
                     {
                         firedProjectile.GetComponent<PlayerProjectile>().SetModifiers(
                             fireModifier  ,

@@ -857,7 +857,7 @@ public class PlayerProjectile : MonoBehaviour
 				{
 					// The slow modifier is read as a percentage (25 means +25%), on the piercing
 					// path below too.
-					npc.Slow(slowDuration, slowEffect * (1 + (float)(((float)slowEffectModifier) / 100)));
+					npc.Slow(slowDuration, slowEffect * (1 + slowEffectModifier / 100));
 				}
 			}
 		}
@@ -901,7 +901,7 @@ public class PlayerProjectile : MonoBehaviour
 				
 				if (slowEffect > 0 && slowDuration > 0) 
 				{
-					npc.Slow (slowDuration, slowEffect * (1 + (float)(slowEffectModifier) / 100));
+					npc.Slow (slowDuration, slowEffect * (1 + slowEffectModifier / 100));
 				}
 			}
 		}

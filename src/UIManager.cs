@@ -541,7 +541,7 @@ public class UIManager : MonoBehaviour
 	void PlaySound(AudioClip ac_clip)
 	{
 		if(Global.b_sound){
-			if( (ac_clip as AudioClip) != null)
+			if(ac_clip != null)
 			{
 				audio.clip = ac_clip;
 				audio.Play();

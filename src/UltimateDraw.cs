@@ -24,7 +24,7 @@ public class UltimateDraw : MonoBehaviour {
 	}
 
 	void AddPoint (Vector2 point) {
-		Vector3 worldPoint = (Vector3)Camera.main.ScreenToWorldPoint(point);
+		Vector3 worldPoint = Camera.main.ScreenToWorldPoint(point);
 		// Every point is flattened onto the plane y = 10.
 		worldPoint.y = 10;
 		path.Add(worldPoint);
