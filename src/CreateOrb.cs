@@ -8,10 +8,9 @@ public class CreateOrb : MonoBehaviour {
 
 	void Start () {
 	
-		GameObject clone;
 		// Creates one Orb copy each time this component starts, and the clone is not tracked
 		// afterwards.
-		clone = Instantiate(Orb) as GameObject;
+		Instantiate(Orb);
 		
 	}
 	

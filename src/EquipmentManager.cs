@@ -358,10 +358,7 @@ public class EquipmentManager : MonoBehaviour {
 			break;
 		}
 		if(names.Length > 0){
-			string name = string.Empty;
-
-			name = names[UnityEngine.Random.Range(0,names.Length)];
-			return name;
+			return names[UnityEngine.Random.Range(0,names.Length)];
 		}
 		return string.Empty;
 	}

@@ -206,11 +206,6 @@ public class NpcStats : MonoBehaviour
             }
         }
 
-        if (null != _player)
-        {
-            float squaredDistToPlayer = tr_player.position.SquaredDistance(tr_this.position);
-        }
-
         if (_path != null)
         {
             Vector3 prevPoint = tr_this.position;
@@ -408,7 +403,7 @@ public class NpcStats : MonoBehaviour
                 {
                     if (drop.GetComponent<EquipmentObject>())
                     {
-                        GameObject loot = (GameObject)Instantiate(drop, transform.position, drop.transform.rotation);
+                        Instantiate(drop, transform.position, drop.transform.rotation);
                     }
                     else
                     {

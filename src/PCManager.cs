@@ -213,13 +213,9 @@ public class PCManager : MonoBehaviour
 
 
 
-        GameObject g0 = GameObject.Find("UtilitySpellManager");
-        UtilitySpell us = g0.GetComponent<UtilitySpell>();
-        us.pc = this;
+        GameObject.Find("UtilitySpellManager").GetComponent<UtilitySpell>().pc = this;
 
-        GameObject g = GameObject.Find("GameManager");
-        GameManager gm = g.GetComponent<GameManager>();
-        gm.PlayerCheckIn(this);
+        GameObject.Find("GameManager").GetComponent<GameManager>().PlayerCheckIn(this);
         InputManager.GetInstance()._player = this;
         manaGauge = GameObject.Find("Mana Panel").GetComponent<ManaPanel>();
         lifeGauge = GameObject.Find("Life Panel").GetComponent<LifePanel>();
@@ -629,14 +625,10 @@ public class PCManager : MonoBehaviour
         
         // Labels are rewritten every frame. The gauges below are redrawn only when their value
         // changed since the last frame.
-        int myAmount1 = (int)health;
-        LifePanel.Instance.SetAmountLabel(myAmount1.ToString() + "/" + MaxHealth().ToString());
-        int myAmount2 = (int)mana;
-        ManaPanel.Instance.SetAmountLabel(myAmount2.ToString() + "/" + maxMana.ToString());
-        int myAmount3 = currentXP;
-        experienceBar.SetCurrentAmountLabel(myAmount3.ToString());
-        int myAmount4 = (int)requiredXP;
-        experienceBar.SetNeededAmountLabel(myAmount4.ToString());
+        LifePanel.Instance.SetAmountLabel(((int)health).ToString() + "/" + MaxHealth().ToString());
+        ManaPanel.Instance.SetAmountLabel(((int)mana).ToString() + "/" + maxMana.ToString());
+        experienceBar.SetCurrentAmountLabel(currentXP.ToString());
+        experienceBar.SetNeededAmountLabel(((int)requiredXP).ToString());
         if (lifeLastFrame != health)
         {
             float percentageHealth = health / MaxHealth();

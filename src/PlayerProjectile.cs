@@ -427,8 +427,7 @@ public class PlayerProjectile : MonoBehaviour
 		else 
 		{
 			// Demo mode skips flight and explodes at once at a fixed point.
-			Vector3 transb = new Vector3(-3 , 3, 2.5f);
-			tr_this.position = transb;
+			tr_this.position = new Vector3(-3 , 3, 2.5f);
 			
 			Explode(null);
 		}
@@ -845,7 +844,7 @@ public class PlayerProjectile : MonoBehaviour
 				// Impact spark effect.
 				if (null != prefabFxSpark) 
 				{
-					GameObject fxSpark = PoolManager.Spawn(prefabFxSpark, collider.transform.position, prefabFxSpark.transform.rotation,_defaultTimeout);
+					PoolManager.Spawn(prefabFxSpark, collider.transform.position, prefabFxSpark.transform.rotation,_defaultTimeout);
 				}
 				
 				if (npc.isAlive == false) 
@@ -890,7 +889,7 @@ public class PlayerProjectile : MonoBehaviour
 				// Impact spark effect
 				if (null != prefabFxSpark) 
 				{
-					GameObject fxSpark = PoolManager.Spawn (prefabFxSpark, collider.transform.position, prefabFxSpark.transform.rotation, _defaultTimeout);
+					PoolManager.Spawn (prefabFxSpark, collider.transform.position, prefabFxSpark.transform.rotation, _defaultTimeout);
 				}
 
 				if (npc.isAlive == false) 

@@ -15,9 +15,8 @@ public class Timer : MonoBehaviour {
     // Update is called once per frame
     void Update()
 	{
-        float counter = timerCounting;
         // The label shows the value before this frame's time is added, so it lags by one frame.
-        SetTimerLabel(counter.ToString());
+        SetTimerLabel(timerCounting.ToString());
 		timerCounting += Time.deltaTime;
     }
 

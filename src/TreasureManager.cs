@@ -255,8 +255,7 @@ public class TreasureManager : MonoBehaviour {
 			
 				if(commonLoot.Length > 0){
 					float randomNumber = Random.Range(0f, commonWeight);
-					GameObject obj = CommonDrop(randomNumber);
-					return obj;
+					return CommonDrop(randomNumber);
 				}
 				
 			} else {
