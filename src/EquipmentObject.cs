@@ -266,9 +266,9 @@ public class EquipmentObject : MonoBehaviour {
 					
 				Ray ray = EquipmentManager.equipManager.backpack.guiCam.ScreenPointToRay( Input.mousePosition);
 				RaycastHit hit;
-				// This local flag records whether this drop equipped the item; this.equipped is
-				// the field holding its prior state.
-				bool equipped = false;
+				// Whether this drop equipped the item; this.equipped holds its state before the
+				// drop.
+				bool equippedByDrop = false;
 				if( Physics.Raycast( ray, out hit))
 				{
 					if( hit.collider.name.Equals("Anvil"))
@@ -286,53 +286,53 @@ public class EquipmentObject : MonoBehaviour {
 					if( hit.collider.name.Equals ("Attachment_Body") && data.slotType == EquipmentManager.EquipmentSlots.Chest)
 					{
 						EquipGear (hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					if( hit.collider.name.Equals("Attachment_Boots") && data.slotType == EquipmentManager.EquipmentSlots.boots)
 					{
 						EquipGear( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					if( hit.collider.name.Equals ("Attachment_Bracers")&& data.slotType == EquipmentManager.EquipmentSlots.bracers)
 					{
 						EquipGear ( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					if( hit.collider.name.Equals ("Attachment_Head") && data.slotType == EquipmentManager.EquipmentSlots.helm)
 					{
 						EquipGear ( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					if( hit.collider.name.Equals("Attachment_OffHand") && data.slotType == EquipmentManager.EquipmentSlots.offhand)
 					{
 						EquipGear( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					if( hit.collider.name.Equals("Attachment_Ring") && data.slotType == EquipmentManager.EquipmentSlots.ring)
 					{
 						EquipGear( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					if( hit.collider.name.Equals("Attachment_Shoulder") && data.slotType == EquipmentManager.EquipmentSlots.shoulders)
 					{
 						EquipGear( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					if( hit.collider.name.Equals("Attachment_Trinket") && data.slotType == EquipmentManager.EquipmentSlots.trinket)
 					{
 						EquipGear( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					if( hit.collider.name.Equals("Attachment_Weapon") && data.slotType == EquipmentManager.EquipmentSlots.weapon)
 					{
 						EquipGear( hit.collider.transform, true);
-						equipped = true;
+						equippedByDrop = true;
 					}
 					
 					
@@ -351,7 +351,7 @@ public class EquipmentObject : MonoBehaviour {
 				
 				// If the drop did not equip anything, the icon snaps back to the centre of its
 				// current parent.
-				if( !equipped)
+				if( !equippedByDrop)
 				{
 					collider.enabled = true;
 					this.transform.localPosition = Vector3.zero;

@@ -337,8 +337,8 @@ public class PlayerProjectile : MonoBehaviour
         }
 
         // A spell with no saved level is read as level 1.
-        int heroLevel = PlayerPrefs.GetInt(spellName + "Level", 1);
-        SpellData data = SpellDatabase.instance.GetData(spellName, heroLevel, spellElement, false);
+        int spellLevel = PlayerPrefs.GetInt(spellName + "Level", 1);
+        SpellData data = SpellDatabase.instance.GetData(spellName, spellLevel, spellElement, false);
         // Random.Range on ints excludes the upper bound, hence +1 so the maximum can be rolled.
         // Damage is rolled once here, not per hit.
         damage = Random.Range(data.MinSpellDamage, data.MaxSpellDamage + 1);
@@ -717,10 +717,10 @@ public class PlayerProjectile : MonoBehaviour
               {
               // A new component is added on each spawn of a pooled explosion. ResidualDamageEffect
               // destroys itself at expiry, so they do not pile up.
-              ResidualDamageEffect ResidualDamage = explosion.AddComponent<ResidualDamageEffect>();
+              ResidualDamageEffect residualDamage = explosion.AddComponent<ResidualDamageEffect>();
               // The range argument is squared. For example, size 2 gives 4, plus 2 per charge
               // times 3 charges gives 10, and with +0.5 modifier gives 15.
-              ResidualDamage.Setup((_aoeSquared + (aoeRangePerSecond*chargeIntervals)) * (1f + aoeRangeModifier), aoeDPS, tickBetweenDamage, 
+              residualDamage.Setup((_aoeSquared + (aoeRangePerSecond*chargeIntervals)) * (1f + aoeRangeModifier), aoeDPS, tickBetweenDamage, 
                                                      aoeDuration, speedDecreaseWalkingInAoe*(1f + residualSlowDurationModifier), spellElement, spellName, persitentEffectClip);
               }
         }

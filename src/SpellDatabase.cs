@@ -81,26 +81,26 @@ public class SpellDatabase : MonoBehaviour {
 
                 string name = data[0];
                 int rank = int.Parse(data[1]);
-                int cost = int.Parse(data[2]);
-                int baseDamage = int.Parse(data[3]);
-                int unlockLevel = int.Parse(data[4]);
-                int unlockRank = int.Parse(data[5]);
-                int gemReq = int.Parse(data[6]);
+                int minSpellDamage = int.Parse(data[2]);
+                int maxSpellDamage = int.Parse(data[3]);
+                int manaCost = int.Parse(data[4]);
+                int minElemDamage = int.Parse(data[5]);
+                int maxElemDamage = int.Parse(data[6]);
 
-                int specialEffectValue = int.Parse(data[8]);
+                int unlockLevel = int.Parse(data[8]);
 
-                string SpecialEffectString = data[9];
+                string flavorText = data[9];
                 // Invariant culture makes "0.5" parse the same under any locale.
-                float specialEffectDuration = float.Parse(data[10], CultureInfo.InvariantCulture);
-                float recastDelay = float.Parse(data[11], CultureInfo.InvariantCulture);
+                float aoeDps = float.Parse(data[10], CultureInfo.InvariantCulture);
+                float coolDown = float.Parse(data[11], CultureInfo.InvariantCulture);
 
-                SpellData spellData = new SpellData(name, rank, cost, baseDamage, unlockLevel, unlockRank, gemReq, element, specialEffectValue, SpecialEffectString, specialEffectDuration, recastDelay);
+                SpellData spell = new SpellData(name, rank, minSpellDamage, maxSpellDamage, manaCost, minElemDamage, maxElemDamage, element, unlockLevel, flavorText, aoeDps, coolDown);
 
-                switch (spellData.Element) {
-                    case PlayerProjectile.SpellElement.Fire: fireSpells.Add(spellData); break;
-                    case PlayerProjectile.SpellElement.Ice: iceSpells.Add(spellData); break;
-                    case PlayerProjectile.SpellElement.Lightning: lightningSpells.Add(spellData); break;
-                    case PlayerProjectile.SpellElement.Poison: poisonSpells.Add(spellData); break;
+                switch (spell.Element) {
+                    case PlayerProjectile.SpellElement.Fire: fireSpells.Add(spell); break;
+                    case PlayerProjectile.SpellElement.Ice: iceSpells.Add(spell); break;
+                    case PlayerProjectile.SpellElement.Lightning: lightningSpells.Add(spell); break;
+                    case PlayerProjectile.SpellElement.Poison: poisonSpells.Add(spell); break;
                 }
             }
         }
