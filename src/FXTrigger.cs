@@ -3,8 +3,6 @@ using UnityEngine;
 public class FXTrigger : MonoBehaviour {
 
 	public ParticleSystem sparkEffect;
-    public FXTrigger(){
-    }
 
     //Plays the impact spark
 	public void PlayMe(){

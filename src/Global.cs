@@ -3,9 +3,6 @@ using UnityEngine;
 public class Global : MonoBehaviour {
     public static PublisherType en_publisher;
 
-	public Global() {
-	}
-
 	//Toggable by the sound slider, this determines if the global audio manager controls the levels of the speakers
 	public static bool b_sound = true;
 	public static Difficulty difficulty;

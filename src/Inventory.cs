@@ -8,9 +8,6 @@ public class Inventory : MonoBehaviour {
     public static Inventory instance;
     public List<GameObject> inventoryItems = new List<GameObject>(); 
 
-    public Inventory() {
-    }
-
 	// Use this for initialization
 	private void Start () {
 	    instance = this;

@@ -8,10 +8,6 @@ public class MapHudInfo : MonoBehaviour {
 	[System.NonSerialized]
 	public MapLocation currentMapLocation;
 
-    public MapHudInfo()
-    {
-    }
-
     public void unlockLevel()
     {
         // Writes the unlock flag to player prefs; other code reads it under this key.

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class Reset : MonoBehaviour {
 
-    public Reset() {
-    }
-
     private void OnGUI() {
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("Reset")) {

@@ -3,8 +3,6 @@ using UnityEngine;
 public class Scroller : MonoBehaviour {
 
 	public Vector2 scrollSpeed;
-    public Scroller() {
-    }
 
     // Update is called once per frame
     void Update () {
