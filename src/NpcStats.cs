@@ -429,12 +429,7 @@ public class NpcStats : MonoBehaviour
                 bossSoundSource.Pause();
             }
             // The loop goes back to the pool, so the next spawn takes its own.
-            if (null != _bossLoopingSFX)
-            {
-                SoundManager.GetInstance().ReturnToPool(_bossLoopingSFX);
-                _bossLoopingSFX = null;
-                bossSoundSource = null;
-            }
+            ReleaseBossLoop();
 
             if (null != deathSoundAlt)
             {
@@ -722,13 +717,22 @@ public class NpcStats : MonoBehaviour
         {
             _speed = 0.0f;
             // The ranged boss's looping sound is returned to the pool when it reaches its firing
-            // spot, and let go so that Update no longer plays or pauses it.
-            if (null != _bossLoopingSFX)
-            {
-                SoundManager.GetInstance().ReturnToPool(_bossLoopingSFX);
-                _bossLoopingSFX = null;
-                bossSoundSource = null;
-            }
+            // spot.
+            ReleaseBossLoop();
+        }
+    }
+
+    /// <summary>
+    /// Returns the boss loop to the pool, if one plays, and lets go of it, so that Update no
+    /// longer plays or pauses it.
+    /// </summary>
+    void ReleaseBossLoop()
+    {
+        if (null != _bossLoopingSFX)
+        {
+            SoundManager.GetInstance().ReturnToPool(_bossLoopingSFX);
+            _bossLoopingSFX = null;
+            bossSoundSource = null;
         }
     }
 
